@@ -1,6 +1,5 @@
 using Acr.UserDialogs;
 using Newtonsoft.Json;
-using PotatoNotificationApp2.Business_Profile;
 using PotatoNotificationApp2.CustomControls;
 using PotatoNotificationApp2.Models;
 using System;

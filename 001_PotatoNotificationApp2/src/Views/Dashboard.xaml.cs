@@ -207,7 +207,7 @@ namespace PotatoNotificationApp2.Views
         {
             try
             {
-                var Token = Preferences.Get("LannoTraTocken", "");
+                var Token = Preferences.Get("IndiaPotatoTocken", "");
                 // A non-numeric "UserId" preference throws here and falls to the catch, so the
                 // token is not saved.
                 await User.SaveDeviceTokenFromMobile(Convert.ToInt32(Preferences.Get("UserId", "0")), Convert.ToString(Token));

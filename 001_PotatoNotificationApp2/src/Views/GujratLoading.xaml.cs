@@ -1,6 +1,5 @@
 using System;
 using Newtonsoft.Json;
-using PotatoNotificationApp2.Model;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

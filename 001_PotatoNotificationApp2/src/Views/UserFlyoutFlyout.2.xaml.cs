@@ -1,11 +1,9 @@
 using PotatoNotificationApp2.Models;
-using PotatoNotificationApp2.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace PotatoNotificationApp2.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserFlyoutFlyout : ContentPage
     {
         /// <summary>

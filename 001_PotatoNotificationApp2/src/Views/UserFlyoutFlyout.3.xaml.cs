@@ -1,6 +1,4 @@
 using Newtonsoft.Json;
-using PotatoNotificationApp2.Model;
-using PotatoNotificationApp2.Services;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
@@ -9,18 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace PotatoNotificationApp2.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserFlyoutFlyout : ContentPage
     {
-        public UserFlyoutFlyout()
-        {
-            InitializeComponent();
-
-            // The XAML bindings resolve MenuItems against this view model, so it is set after
-            // InitializeComponent has built the page.
-            BindingContext = new UserFlyoutFlyoutViewModel();
-
-        }
         class UserFlyoutFlyoutViewModel : INotifyPropertyChanged
         {
             /// <summary>

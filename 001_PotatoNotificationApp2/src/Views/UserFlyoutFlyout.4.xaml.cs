@@ -6,7 +6,6 @@ using Xamarin.Forms.Xaml;
 
 namespace PotatoNotificationApp2.Views
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserFlyoutFlyout : ContentPage
     {
         /// <summary>
@@ -74,42 +73,6 @@ namespace PotatoNotificationApp2.Views
             NameScope.SetNameScope(cell, nameScope);
             ((INameScope)nameScope).RegisterName("wbtoday", wbtoday);
             return cell;
-        }
-
-        private static StackLayout CreateMenuRow(string icon, string text, bool centerText = false)
-        {
-            var row = new StackLayout
-            {
-                Padding = new Thickness(15, 10),
-                Orientation = StackOrientation.Horizontal,
-                Spacing = 30,
-                HorizontalOptions = LayoutOptions.Start
-            };
-
-            row.Children.Add(new Image
-            {
-                Source = icon,
-                WidthRequest = 20,
-                HeightRequest = 20,
-                VerticalOptions = LayoutOptions.Center
-            });
-
-            var label = new Label { Text = text };
-            // The dynamic style is applied first so the explicit size, weight and colour set after
-            // it win over SubtitleStyle.
-            label.SetDynamicResource(VisualElement.StyleProperty, "SubtitleStyle");
-            label.FontSize = 17;
-            label.FontAttributes = FontAttributes.Bold;
-            label.TextColor = Color.Black;
-            // Only the "Home" row passes true, centring its label vertically against the 20×20
-            // icon.
-            if (centerText)
-            {
-                label.VerticalOptions = LayoutOptions.Center;
-            }
-            row.Children.Add(label);
-
-            return row;
         }
     }
 }

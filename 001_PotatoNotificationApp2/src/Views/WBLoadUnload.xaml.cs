@@ -1,4 +1,3 @@
-using PlugIn.LockScreen;
 using Plugin.Connectivity;
 using PotatoNotificationApp2.Views.MainMenu;
 using System;

@@ -1,15 +1,12 @@
-using Android.Webkit;
 using Newtonsoft.Json;
 using PotatoNotificationApp2.CustomControls;
 using PotatoNotificationApp2.Views;
 using PotatoNotificationApp2.Views.MainMenu;
-using PotatoNotificationApp2.ViewVariables;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using WebView = Xamarin.Forms.WebView;
-using WebSettings = Android.Webkit.WebSettings;
 
 namespace PotatoNotificationApp2.Views
 {

@@ -22,6 +22,24 @@ namespace PotatoNotificationApp2.Views.MainMenu
         bool IsAdvertisement;
         decimal PortalMemberAmt;
 
+        public MenuMasterPage()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Each menu row passes its destination key as the tap's CommandParameter.
+        /// </summary>
+        private void MenuItem_Tapped(object sender, EventArgs e)
+        {
+            ConnectApi((string)((TappedEventArgs)e).Parameter);
+        }
+
+        private void LanguageSettings_Tapped(object sender, EventArgs e)
+        {
+            Application.Current.MainPage = new LanguageChange(1);
+        }
+
         /// <summary>
         /// Reads the stored user id, fetches that user's permissions and opens the page named by
         /// Destination in the Detail pane, or shows User.Msg with a way to subscribe. Destination

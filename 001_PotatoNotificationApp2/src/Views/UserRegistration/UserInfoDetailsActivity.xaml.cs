@@ -1,5 +1,4 @@
 using Acr.UserDialogs;
-using PotatoNotificationApp2.Helpers;
 using PotatoNotificationApp2.Models;
 using System;
 using Xamarin.Essentials;
