@@ -12,7 +12,14 @@ namespace Server
         readonly WebApplication app;
         int inFlight;
 
-        StandInServer(WebApplication app) => this.app = app;
+        StandInServer(WebApplication app, Store store)
+        {
+            this.app = app;
+            Store = store;
+        }
+
+        /// <summary>The server's data; tests call it directly for what only billing may do.</summary>
+        public Store Store { get; }
 
         /// <summary>The server's address, such as http://127.0.0.1:40123.</summary>
         public string Url { get; private set; }
@@ -25,14 +32,14 @@ namespace Server
             var builder = WebApplication.CreateSlimBuilder();
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls("http://127.0.0.1:0");
-            var server = new StandInServer(builder.Build());
+            var server = new StandInServer(builder.Build(), Store.Load(stateFile));
             server.app.Use(async (context, next) =>
             {
                 Interlocked.Increment(ref server.inFlight);
                 try { await next(context); }
                 finally { Interlocked.Decrement(ref server.inFlight); }
             });
-            server.app.Run(context => { context.Response.StatusCode = 404; return Task.CompletedTask; });
+            Api.Map(server.app, server.Store, print);
             server.app.StartAsync().GetAwaiter().GetResult();
             server.Url = server.app.Urls.First();
             return server;

@@ -29,6 +29,25 @@ namespace PotatoNotificationApp2.Tests
             return output;
         }
 
+        /// <summary>The seeded admin who is an employee, and the one who is not.</summary>
+        protected const string EmployeeAdmin = "9000000001", OtherAdmin = "9000000005";
+
+        /// <summary>Starts a phone, picks English and logs in with mobile and password (= mobile).</summary>
+        protected string LogIn(string mobile, string data = "phone")
+        {
+            Start(data);
+            return Send("tap English", "tap Change Language", "type txtUserName " + mobile, "type txtPassword " + mobile, "tap LOG IN");
+        }
+
+        /// <summary>Registers a new user through the three registration pages; answers the last screen.</summary>
+        protected string Register(string mobile, string name = "Bimal Roy", string data = "phone")
+        {
+            Start(data);
+            return Send("tap English", "tap Change Language", "tap Create an Account", "type txtmobileno " + mobile, "tap NEXT",
+                "pick statePicker West Bengal", "pick districtPicker Hooghly", "type tvUnit Singur", "tap NEXT",
+                "type txtusername " + name, "tap next");
+        }
+
         protected static string Pref(string key) => Preferences.Get(key, null);
 
         static string Checked(string output)

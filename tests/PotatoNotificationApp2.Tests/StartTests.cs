@@ -75,5 +75,17 @@ namespace PotatoNotificationApp2.Tests
             Assert.Contains("(PhoneNumberRegistration)", Send("tap Create an Account"));
             Assert.Contains("(Login)", Send("back"));
         }
+
+        [Fact]
+        public void BackOnAPageThatOverridesItDoesWhatThePageSays()
+        {
+            LogIn(EmployeeAdmin);
+            Assert.Contains("(AboutUs)", Send("tap About Us"));
+
+            var screen = Send("back");
+
+            Assert.Contains("== Dashboard (Dashboard)", screen);
+            Assert.IsType<Views.MainMenu.MenuMasterPage>(Xamarin.Forms.Application.Current.MainPage);
+        }
     }
 }
