@@ -418,7 +418,7 @@ namespace Phone
                 if (e is Cell || e.Parent is Cell || IsInsideList(e))
                     continue;
                 var line = Screen.Line(e, Rows, web => loaded.TryGetValue(web, out var l) ? l.Text : "");
-                if (line != null && !(e is Label && Screen.LabelText((Label)e) is null or ""))
+                if (line != null && !(e is Label && string.IsNullOrWhiteSpace(Screen.LabelText((Label)e))))
                     sb.AppendLine(line);
             }
             if (page.ToolbarItems.Count > 0)

@@ -40,6 +40,7 @@ namespace Server
                 finally { Interlocked.Decrement(ref server.inFlight); }
             });
             Api.Map(server.app, server.Store, print);
+            Pages.Map(server.app, server.Store, print);
             server.app.StartAsync().GetAwaiter().GetResult();
             server.Url = server.app.Urls.First();
             return server;

@@ -48,6 +48,9 @@ namespace PotatoNotificationApp2.Tests
                 "type txtusername " + name, "tap next");
         }
 
+        /// <summary>The day rates are saved under, as the server keeps it.</summary>
+        protected static string Today => DateTime.Today.ToString("yyyy-MM-dd");
+
         protected static string Pref(string key) => Preferences.Get(key, null);
 
         static string Checked(string output)

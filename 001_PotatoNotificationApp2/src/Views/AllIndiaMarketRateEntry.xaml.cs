@@ -118,6 +118,7 @@ namespace PotatoNotificationApp2.Views
                         txtLowRate.Text = bondRate;
                         txtHighRate.Text = avgRate;
 
+                        txtupdatedby.IsVisible = true;
                         txtupdatedby.Text = "Entry By " + ename;
                         btnSave.Text = "UPDATE";
                         UserDialogs.Instance.HideLoading();
@@ -128,8 +129,7 @@ namespace PotatoNotificationApp2.Views
                         txtHighRate.Text = avgRate;
 
 
-                        // The label is hidden here, but the other branch never sets IsVisible back
-                        // to true. After one empty result, later "Entry By" text stays hidden.
+                        // The label is hidden here; the other branch shows it again.
                         txtupdatedby.IsVisible = false;
                         txtupdatedby.Text = "";
 

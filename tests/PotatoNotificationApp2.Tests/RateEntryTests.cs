@@ -1,0 +1,88 @@
+using Xunit;
+
+namespace PotatoNotificationApp2.Tests
+{
+    public class RateEntryTests : PhoneTest
+    {
+        /// <summary>Opens an entry tile, picks the block or market, searches, types the rates and saves;
+        /// answers the screen of a second search.</summary>
+        string EnterRate(string tile, string picker, string item, string save, string search = "search")
+        {
+            LogIn(EmployeeAdmin);
+            Send("tap " + tile, $"pick {picker} {item}", "tap " + search, "type txtLowRate 1200", "type txtHighRate 1350");
+            Assert.Contains("[alert] Message: Rate Saved Successfully", Send("tap " + save));
+            return Send("answer OK", "tap " + search);
+        }
+
+        [Fact]
+        public void WestBengalRateIsSavedAndShownAgainWithWhoEnteredIt()
+        {
+            var screen = EnterRate("Potato Market Rate Entry", "todayPicker", "Hooghly Jyoti", "SAVE");
+
+            Assert.Contains("Entry txtLowRate \"Enter Low Rate\": 1200", screen);
+            Assert.Contains("Entry txtHighRate \"Enter High Rate\": 1350", screen);
+            Assert.Contains("Label: Entry By Ramesh Pal", screen);
+            Assert.Contains("Button btnSave: UPDATE", screen);
+        }
+
+        [Fact]
+        public void SearchWithoutABlockAsksForOne()
+        {
+            LogIn(EmployeeAdmin);
+
+            Assert.Contains("[alert] Message: Please select Market", Send("tap Potato Market Rate Entry", "tap search"));
+        }
+
+        [Fact]
+        public void UttarPradeshRateIsSavedOnItsOwnEndpoints()
+        {
+            var screen = EnterRate("UP Market Rate Entry", "todayPicker", "Agra 3797", "btnSave");
+
+            Assert.Contains("Label: Entry By Ramesh Pal", screen);
+            Assert.NotNull(Phone.Server.Store.Rate("UP", 11, Today));
+            Assert.Null(Phone.Server.Store.Rate("WB", 11, Today));
+        }
+
+        [Fact]
+        public void AllIndiaRateIsSavedOnItsOwnEndpoints()
+        {
+            var screen = EnterRate("All India Market Rate Entry", "blockPicker", "Indore", "btnSave");
+
+            Assert.Contains("Entry txtHighRate \"Enter High Rate\": 1350", screen);
+            Assert.Contains("Label: Entry By Ramesh Pal", screen);
+            Assert.Equal("1200", Phone.Server.Store.Rate("AllIndia", 22, Today).Low);
+        }
+
+        [Fact]
+        public void UnitRatesBondRatesAndPacketsAreSavedAndShownAgain()
+        {
+            LogIn(OtherAdmin);
+            Assert.Contains("[alert] Message: Please select district", Send("tap Unit Market Rate Entry", "tap SEARCH"));
+            Send("answer ok", "pick districtPicker Hooghly", "pick unitPicker Arambagh Cold Storage", "tap SEARCH",
+                "type txtLowRate 1100", "type txtHighRate 1250", "type txtBondLowRate 90", "type txtBondHighRate 110", "type txtRealeasePckt 400");
+            Assert.Contains("[alert]", Send("tap btnSave"));
+
+            var screen = Send("answer OK", "tap SEARCH");
+
+            Assert.Contains("1250", screen);
+            Assert.Contains("110", screen);
+            Assert.Contains("400", screen);
+            Assert.Contains("Updated By Sunil Ghosh", screen);
+            Assert.Contains("Button btnSave: Update", screen);
+        }
+
+        [Fact]
+        public void NewPotatoRateOfAMarketIsSavedAndShownAgain()
+        {
+            LogIn(OtherAdmin);
+            Send("tap New Potato Market Rate Entry", "pick marketPicker Chandrakona", "tap SEARCH", "type txtLowRate 900", "type txtHighRate 980");
+            Assert.Contains("[alert]", Send("tap btnSave"));
+
+            var screen = Send("answer OK", "tap SEARCH");
+
+            Assert.Contains("Entry txtLowRate \"Enter Low Rate\": 900", screen);
+            Assert.Contains("Label: Entry By Sunil Ghosh", screen);
+            Assert.Contains("Button btnSave: Update", screen);
+        }
+    }
+}
