@@ -20,7 +20,7 @@ namespace Xamarin.Essentials
             return Task.CompletedTask;
         }
 
-        public static Task OpenAsync(Uri uri, BrowserLaunchMode launchMode) => OpenAsync(uri.ToString(), launchMode);
+        public static Task OpenAsync(Uri uri, BrowserLaunchMode launchMode) => OpenAsync(uri.OriginalString, launchMode);
     }
 
     public static class Launcher

@@ -38,7 +38,7 @@ namespace Phone
             }, null), null, interval, Timeout.InfiniteTimeSpan);
         }
 
-        public void OpenUriAction(Uri uri) => print("[browser] " + uri);
+        public void OpenUriAction(Uri uri) => print("[browser] " + uri.OriginalString);
 
         public Ticker CreateTicker() => new PhoneTicker();
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();

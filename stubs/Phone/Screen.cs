@@ -35,15 +35,6 @@ namespace Phone
                         Walk(list.Footer as View);
                         break;
                     case ViewCell cell: Walk(cell.View); break;
-                    case CarouselView carousel:
-                        var items = carousel.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
-                        if (items.Count > 0 && carousel.ItemTemplate?.CreateContent() is View view)
-                        {
-                            view.BindingContext = items[Math.Clamp(carousel.Position, 0, items.Count - 1)];
-                            view.Parent = carousel;
-                            Walk(view);
-                        }
-                        break;
                 }
             }
             Walk(page);

@@ -30,13 +30,14 @@ namespace PotatoNotificationApp2.Views
             Districts();
             // Confirm and cancel stay hidden until update is tapped.
             visible.IsVisible = false;
-            GetUserProfileDetails();
         }
 
         public async void Districts()
         {
             districts = await District.GetAllDistricts();
             districtPicker.ItemsSource = districts;
+            // The profile picks the user's district from this list, so it loads once the list is here.
+            GetUserProfileDetails();
         }
 
         public async void GetUserProfileDetails()
