@@ -345,7 +345,6 @@ namespace Phone
                     Walk(child);
                 if (e is ListView list)
                     foreach (var cell in Rows(list)) Walk(cell);
-                if (e is ContentPage { Content: var content }) Walk(content);
             }
             foreach (var page in pages)
                 Walk(page);

@@ -1,5 +1,5 @@
 // Part of the phone stand-in: what Xamarin.Forms asks of a platform (Device.PlatformServices,
-// Device.Info, the system resources), and the app's platform service IScreenLockService.
+// Device.Info, the system resources).
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
@@ -71,15 +71,5 @@ namespace Phone
     sealed class SystemResources : ISystemResourcesProvider
     {
         public IResourceDictionary GetSystemResources() => new ResourceDictionary();
-    }
-
-    /// <summary>The app's IScreenLockService on this phone: the screen line says when capture is blocked.</summary>
-    sealed class ScreenLockService : PotatoNotificationApp2.IScreenLockService
-    {
-        public bool Locked { get; private set; }
-
-        public void LockScreen() => Locked = true;
-
-        public void UnlockScreen() => Locked = false;
     }
 }

@@ -25,6 +25,17 @@ namespace Server
                 app.MapPost("api/apimain/" + name, async ctx => await Reply(ctx, answer(await JsonSerializer.DeserializeAsync<T>(ctx.Request.Body, In))));
             int Int(string value) => int.TryParse(value, out var n) ? n : 0;
             object ListOrNull<T>(IEnumerable<T> items) { var list = items.ToList(); return list.Count == 0 ? null : list; }
+            // Today's rate of a block, unit or market: the day's first save adds it, a later one updates it.
+            string SaveRate(string kind, int key, int createdBy, Action<RateRecord> fill) => store.Change(() =>
+            {
+                var rate = store.Rate(kind, key, Today);
+                bool update = rate != null;
+                if (!update)
+                    store.Rates.Add(rate = new RateRecord { Kind = kind, Key = key, Date = Today });
+                fill(rate);
+                rate.CreatedBy = createdBy;
+                return update ? "Rate Updated Successfully" : "Rate Saved Successfully";
+            });
 
             // Signing in, registering, the device and the push token.
             Post<UserBody>("OTPLogin", body => store.Change<object>(() =>
@@ -138,16 +149,10 @@ namespace Server
                     return new[] { new { block.BlockWithStateId, block.BlockName, Bond = rate?.Low ?? "", Avg = rate?.High ?? "",
                         CreatedBy = rate?.CreatedBy ?? 0, MemberName = rate == null ? "" : store.UserById(rate.CreatedBy)?.UserName } };
                 }));
-                Post<BlockBody>(save, body => store.Change(() =>
+                Post<BlockBody>(save, body => SaveRate(family, body.BlockWithStateId, body.CreatedBy, rate =>
                 {
-                    var rate = store.Rate(family, body.BlockWithStateId, Today);
-                    bool update = rate != null;
-                    if (!update)
-                        store.Rates.Add(rate = new RateRecord { Kind = family, Key = body.BlockWithStateId, Date = Today });
                     rate.Low = body.Bond;
                     rate.High = body.Avg;
-                    rate.CreatedBy = body.CreatedBy;
-                    return update ? "Rate Updated Successfully" : "Rate Saved Successfully";
                 }));
             }
             Get("UnitWiseMarketRate_Get_ByUnitId", q => store.Read(() =>
@@ -167,19 +172,13 @@ namespace Server
                     Msg = rate == null ? "" : "Updated By " + store.UserById(rate.CreatedBy)?.UserName
                 };
             }));
-            Post<UnitRateBody>("UnitWiseMarketRate_Save", body => store.Change(() =>
+            Post<UnitRateBody>("UnitWiseMarketRate_Save", body => SaveRate("Unit", body.UnitId, body.CreatedBy, rate =>
             {
-                var rate = store.Rate("Unit", body.UnitId, Today);
-                bool update = rate != null;
-                if (!update)
-                    store.Rates.Add(rate = new RateRecord { Kind = "Unit", Key = body.UnitId, Date = Today });
                 rate.High = Number(body.HighRate);
                 rate.Low = Number(body.LowRate);
                 rate.BondHigh = Number(body.BondHighRate);
                 rate.BondLow = Number(body.BondLowRate);
                 rate.Packets = body.Drying_pkts;
-                rate.CreatedBy = body.CreatedBy;
-                return update ? "Rate Updated Successfully" : "Rate Saved Successfully";
             }));
             Get("NewPotatoMarketRate_Get_ByMarketId", q => store.Read(() =>
             {
@@ -193,16 +192,10 @@ namespace Server
                     CreatedBy = rate?.CreatedBy ?? 0, MemberName = name, Msg = rate == null ? "" : "Updated By " + name
                 };
             }));
-            Post<NewPotatoBody>("NewPotatoMarketRate_Save", body => store.Change(() =>
+            Post<NewPotatoBody>("NewPotatoMarketRate_Save", body => SaveRate("NewPotato", body.MarketId, body.CreatedBy, rate =>
             {
-                var rate = store.Rate("NewPotato", body.MarketId, Today);
-                bool update = rate != null;
-                if (!update)
-                    store.Rates.Add(rate = new RateRecord { Kind = "NewPotato", Key = body.MarketId, Date = Today });
                 rate.Low = body.NewPotatoBond;
                 rate.High = body.NewPotatoAvg;
-                rate.CreatedBy = body.CreatedBy;
-                return update ? "Rate Updated Successfully" : "Rate Saved Successfully";
             }));
 
             // Payments: the billing stand-in records a transaction and never marks it paid.

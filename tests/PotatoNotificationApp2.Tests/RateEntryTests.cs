@@ -74,14 +74,10 @@ namespace PotatoNotificationApp2.Tests
         [Fact]
         public void NewPotatoRateOfAMarketIsSavedAndShownAgain()
         {
-            LogIn(OtherAdmin);
-            Send("tap New Potato Market Rate Entry", "pick marketPicker Chandrakona", "tap SEARCH", "type txtLowRate 900", "type txtHighRate 980");
-            Assert.Contains("[alert]", Send("tap btnSave"));
+            var screen = EnterRate("New Potato Market Rate Entry", "marketPicker", "Chandrakona", "btnSave", "SEARCH");
 
-            var screen = Send("answer OK", "tap SEARCH");
-
-            Assert.Contains("Entry txtLowRate \"Enter Low Rate\": 900", screen);
-            Assert.Contains("Label: Entry By Sunil Ghosh", screen);
+            Assert.Contains("Entry txtLowRate \"Enter Low Rate\": 1200", screen);
+            Assert.Contains("Label: Entry By Ramesh Pal", screen);
             Assert.Contains("Button btnSave: Update", screen);
         }
     }
