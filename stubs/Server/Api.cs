@@ -117,11 +117,7 @@ namespace Server
                 user.PinCode = body.PinCode;
                 return Profile(store, user);
             }));
-            Get("UserDetailsGetByContactNo", q => store.Read(() => ListOrNull(store.Users.Where(u =>
-                    (q("ContactNo") == "" || u.MobileNo == q("ContactNo"))
-                    && (q("Name") == "" || (u.UserName ?? "").Contains(q("Name"), StringComparison.OrdinalIgnoreCase))
-                    && (q("StateName") == "" || store.StateOf(u.DistrictId) == q("StateName"))
-                    && (Int(q("DistrictId")) == 0 || u.DistrictId == Int(q("DistrictId"))))
+            Get("UserDetailsGetByContactNo", q => store.Read(() => ListOrNull(store.Members(q("ContactNo"), q("Name"), q("StateName"), Int(q("DistrictId")))
                 .Select(u => Profile(store, u)))));
 
             // Places.

@@ -78,11 +78,7 @@ namespace Server
             Page("Home/GetUserDetails", q =>
             {
                 int.TryParse(q("DistrictId"), out var districtId);
-                var rows = store.Users.Where(u => !string.IsNullOrEmpty(u.UserName)
-                        && (q("ContactNo") == "" || u.MobileNo == q("ContactNo"))
-                        && (q("Name") == "" || u.UserName.Contains(q("Name"), StringComparison.OrdinalIgnoreCase))
-                        && (q("StateName") == "" || store.StateOf(u.DistrictId) == q("StateName"))
-                        && (districtId == 0 || u.DistrictId == districtId))
+                var rows = store.Members(q("ContactNo"), q("Name"), q("StateName"), districtId).Where(u => !string.IsNullOrEmpty(u.UserName))
                     .Select(u => new[] { u.UserName, u.MobileNo, store.DistrictName(u.DistrictId), store.StateOf(u.DistrictId) }).ToList();
                 return "<h3>Member list</h3>" + (rows.Count == 0 ? "<p>No member found.</p>" : Table(new[] { "Name", "Mobile", "District", "State" }, rows));
             });

@@ -61,6 +61,13 @@ namespace Server
         public UserRecord UserByMobile(string mobile) =>
             Users.FirstOrDefault(u => !string.IsNullOrEmpty(mobile) && (u.MobileNo == mobile || u.LoginId == mobile));
 
+        /// <summary>The users matching every filter given; an empty filter or district 0 matches all.</summary>
+        public IEnumerable<UserRecord> Members(string contactNo, string name, string stateName, int districtId) => Users.Where(u =>
+            (contactNo == "" || u.MobileNo == contactNo)
+            && (name == "" || (u.UserName ?? "").Contains(name, StringComparison.OrdinalIgnoreCase))
+            && (stateName == "" || StateOf(u.DistrictId) == stateName)
+            && (districtId == 0 || u.DistrictId == districtId));
+
         public string DistrictName(int id) => Districts.FirstOrDefault(d => d.DistrictId == id)?.DistrictName ?? "";
 
         public string StateOf(int districtId) => Districts.FirstOrDefault(d => d.DistrictId == districtId)?.StateName ?? "";
