@@ -53,6 +53,10 @@ namespace PotatoNotificationApp2.Tests
 
         protected static string Pref(string key) => Preferences.Get(key, null);
 
+        /// <summary>From now until the next start, every API call of the app fails, as when the
+        /// server is down.</summary>
+        protected void ServerFails() => Preferences.Set("BaseUrl", Phone.Server.Url + "/down/");
+
         static string Checked(string output)
         {
             Assert.DoesNotContain("[crash]", output);

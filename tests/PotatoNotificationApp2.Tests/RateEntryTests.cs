@@ -34,6 +34,36 @@ namespace PotatoNotificationApp2.Tests
         }
 
         [Fact]
+        public void AFailingServerIsShownAndLeavesNoEntryPageLoading()
+        {
+            LogIn(EmployeeAdmin);
+            foreach (var (tile, picker, item) in new[] { ("Potato Market Rate Entry", "todayPicker", "Hooghly Jyoti"), ("UP Market Rate Entry", "todayPicker", "Agra 3797") })
+            {
+                Start();
+                Send("tap " + tile, $"pick {picker} {item}");
+                ServerFails();
+                var search = Send("tap search");
+                Assert.Contains("[alert] Error:", search);
+                Assert.DoesNotContain("[loading", search);
+            }
+            Start();
+            Send("tap Unit Market Rate Entry", "pick districtPicker Hooghly", "pick unitPicker Arambagh Cold Storage");
+            ServerFails();
+            var unitSearch = Send("tap SEARCH");
+            Assert.Contains("[alert] Message:", unitSearch);
+            Assert.DoesNotContain("[loading", unitSearch);
+
+            foreach (var tile in new[] { "Potato Market Rate Entry", "UP Market Rate Entry", "All India Market Rate Entry", "New Potato Market Rate Entry" })
+            {
+                Start();
+                ServerFails();
+                var screen = Send("tap " + tile);
+                Assert.Contains("[alert] Message: Something is Wrong! Try again!", screen);
+                Assert.DoesNotContain("[loading", screen);
+            }
+        }
+
+        [Fact]
         public void UttarPradeshRateIsSavedOnItsOwnEndpoints()
         {
             var screen = EnterRate("UP Market Rate Entry", "todayPicker", "Agra 3797", "btnSave");
@@ -69,6 +99,17 @@ namespace PotatoNotificationApp2.Tests
             Assert.Contains("400", screen);
             Assert.Contains("Updated By Sunil Ghosh", screen);
             Assert.Contains("Button btnSave: Update", screen);
+        }
+
+        [Fact]
+        public void UnitRatesThatAreNotNumbersAreShownAndNotSaved()
+        {
+            LogIn(OtherAdmin);
+            Send("tap Unit Market Rate Entry", "pick districtPicker Hooghly", "pick unitPicker Arambagh Cold Storage", "tap SEARCH");
+
+            Assert.Contains("[alert] Message: The input string 'abc' was not in a correct format.", Send("type txtLowRate abc", "tap btnSave"));
+            Assert.Contains("[alert] Message: The input string '12.5' was not in a correct format.", Send("answer OK", "type txtLowRate 1100", "type txtRealeasePckt 12.5", "tap btnSave"));
+            Assert.Null(Phone.Server.Store.Rate("Unit", 2, Today));
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace PotatoNotificationApp2.Views
 
         /// <summary>
         /// Runs from the constructor without being awaited. If GetAllBlocks returns null or throws,
-        /// the loading dialog shown in the constructor is never hidden.
+        /// the loading dialog shown in the constructor is hidden and the failure is shown.
         /// </summary>
         private async void BindBlocks()
         {
@@ -51,9 +51,16 @@ namespace PotatoNotificationApp2.Views
                     blockPicker.ItemsSource = blocks;
                     UserDialogs.Instance.HideLoading();
                 }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
         }
 

@@ -38,8 +38,8 @@ namespace PotatoNotificationApp2.Views
         public NewPotatoMarketRateEntry()
         {
             InitializeComponent();
-            // The loading dialog is hidden only when the market list arrives non-null; a null list
-            // or an exception leaves it showing.
+            // The loading dialog is hidden once the market list call ends; a null list or an
+            // exception is shown as a failure.
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
             // The stored id defaults to "0" when absent; Convert.ToInt32 throws on a non-numeric
             // stored value.
@@ -77,9 +77,16 @@ namespace PotatoNotificationApp2.Views
                     marketPicker.ItemsSource = markets;
                     UserDialogs.Instance.HideLoading();
                 }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
 
         }
@@ -117,7 +124,7 @@ namespace PotatoNotificationApp2.Views
                 frmentry.IsVisible = true;
                 var list = await NewPotatoMarketRate.NewPotatoMarketRate_Get_ByMarketId(MarketId);
                 // The record's MarketId is taken as the rate id; a value of 0 or less skips
-                // filling the fields and leaves the loading dialog open.
+                // filling the fields.
                 NEWPOTATORATEID = list.MarketId;
                 string lowRate = list.NewPotatoBond;
                 string AvgRate = list.NewPotatoAvg;
@@ -142,6 +149,10 @@ namespace PotatoNotificationApp2.Views
                         txtupdatedby.Text = "";
 
                     }
+                }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
                 }
 
             }

@@ -31,8 +31,8 @@ namespace PotatoNotificationApp2.Views.Admin
         public PotatoRateEntry()
         {
             InitializeComponent();
-            // The loading dialog opened here is only hidden once the block list comes back
-            // non-null; a null result or an exception keeps it up.
+            // The loading dialog opened here is hidden once the block list call ends; a failed
+            // call says so.
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
             frmentry.IsVisible = false;
             // "0" is the fallback when no user is stored; SaveRate parses this with int.Parse, so
@@ -55,10 +55,16 @@ namespace PotatoNotificationApp2.Views.Admin
                     todayPicker.ItemsSource = (System.Collections.IList)blocks;
                     UserDialogs.Instance.HideLoading();
                 }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
+                }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
         }
 
@@ -120,8 +126,8 @@ namespace PotatoNotificationApp2.Views.Admin
             {
                 BlockMaster s = new BlockMaster();
                 blockmarkets = await BlockMaster.GetAllPotatoRateBlocks(BlockWithStateId);
-                // Assumes the lookup returns at least one row; an empty list throws here and the
-                // empty catch below swallows it, leaving the loading dialog on screen.
+                // Assumes the lookup returns at least one row; a failed lookup or an empty list
+                // throws here, and the catch below reports it.
                 int bid = blockmarkets[0].BlockWithStateId;
                 var lowrate = blockmarkets[0].Bond;
                 var highrate = blockmarkets[0].Avg;
@@ -153,9 +159,10 @@ namespace PotatoNotificationApp2.Views.Admin
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
 

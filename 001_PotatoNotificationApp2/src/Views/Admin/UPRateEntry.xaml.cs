@@ -43,14 +43,20 @@ namespace PotatoNotificationApp2.Views.Admin
                 if (blocks != null)
                 {
                     todayPicker.ItemsSource = blocks;
-                    // The loading dialog is hidden only when the list arrives; if the call returns
-                    // null or throws, the dialog opened in the constructor stays up.
+                    // The loading dialog opened in the constructor is hidden once the call ends;
+                    // a null list or an exception is shown as a failure.
                     UserDialogs.Instance.HideLoading();
+                }
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
                 }
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
             
 
@@ -97,8 +103,8 @@ namespace PotatoNotificationApp2.Views.Admin
                 
                 BlockMaster PotatoRate = new BlockMaster();
                 blockmarkets = await BlockMaster.GetAllUPPotatoRateBlocks(BlockWithStateId);
-                // Only the first returned row is read; an empty list throws here and the catch
-                // swallows it, leaving the loading dialog shown.
+                // Only the first returned row is read; a failed lookup or an empty list throws
+                // here, and the catch reports it.
                 int blockWithStateId = blockmarkets[0].BlockWithStateId;
                 string bond = blockmarkets[0].Bond; string avg = blockmarkets[0].Avg;
                 string memberName = blockmarkets[0].MemberName; int createdBy = blockmarkets[0].CreatedBy;
@@ -128,7 +134,8 @@ namespace PotatoNotificationApp2.Views.Admin
             }
             catch (Exception ex)
             {
-                
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Error", ex.Message, "OK");
             }
         }
         private void CheckingRateField()
@@ -171,7 +178,7 @@ namespace PotatoNotificationApp2.Views.Admin
             }
             catch (Exception ex)
             {
-                // The loading dialog is not hidden on this path.
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Message", ex.Message, "OK");
 
             }

@@ -102,7 +102,21 @@ namespace PotatoNotificationApp2.Views.Admin
 
         {
 
-            CheckingRateField();
+            try
+
+            {
+
+                CheckingRateField();
+
+            }
+
+            catch (Exception ex)
+
+            {
+
+                DisplayAlert("Message", ex.Message, "OK");
+
+            }
 
         }
 
@@ -166,6 +180,16 @@ namespace PotatoNotificationApp2.Views.Admin
                 unitid = unit.UnitId;
 
                 unitname = unit.UnitName;
+
+            }
+
+            else
+
+            {
+
+                // A new district's list clears the selection, so no unit of the old district
+                // stays chosen.
+                unitid = 0;
 
             }
 
@@ -347,11 +371,13 @@ namespace PotatoNotificationApp2.Views.Admin
 
             }
 
-            catch (Exception)
+            catch (Exception ex)
 
             {
 
-                await UnitWiseMarketRateViewModel.UnitWiseMarketRate_Get_ByUnitId(unitId);
+                UserDialogs.Instance.HideLoading();
+
+                await DisplayAlert("Message", ex.Message, "OK");
 
             }
 
@@ -377,8 +403,8 @@ namespace PotatoNotificationApp2.Views.Admin
 
 
             // A blank or null box counts as 0. Other text goes to Convert.ToDecimal with the
-            // current culture, so "12.5" gives 12.5 and letters throw a FormatException. Nothing
-            // in this path catches that exception.
+            // current culture, so "12.5" gives 12.5 and letters throw a FormatException, which
+            // btnSave_Clicked shows instead of saving.
             highrate = (highrate1 == null || highrate1.Equals("")) ? 0 : Convert.ToDecimal(txtHighRate.Text);
 
             lowrate = (lowrate1 == null || lowrate1.Equals("")) ? 0 : Convert.ToDecimal(txtLowRate.Text);
@@ -479,6 +505,8 @@ namespace PotatoNotificationApp2.Views.Admin
             catch (Exception ex)
 
             {
+
+                UserDialogs.Instance.HideLoading();
 
                 await DisplayAlert("Message", ex.Message, "OK");
 
