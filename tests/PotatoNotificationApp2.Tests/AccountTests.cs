@@ -83,6 +83,13 @@ namespace PotatoNotificationApp2.Tests
             Assert.Contains("[alert] Alert: Please select State", Send("answer ok", "type txtmobileno 9123456789", "tap NEXT", "tap NEXT"));
             Assert.Contains("[alert] Error: This mobile number is already registered",
                 Send("answer OK", "back", "type txtmobileno " + EmployeeAdmin, "tap NEXT"));
+
+            Send("answer Ok", "type txtmobileno 9123456781", "tap NEXT", "pick statePicker West Bengal", "pick districtPicker Hooghly", "tap NEXT", "type txtusername Bimal Roy");
+            var store = Phone.Server.Store;
+            store.Change(() => store.Users.Remove(store.UserByMobile("9123456781")));
+            var details = Send("tap next");
+            Assert.Contains("[alert] Message: User not found", details);
+            Assert.DoesNotContain("[loading", details);
         }
 
         [Fact]
@@ -130,6 +137,20 @@ namespace PotatoNotificationApp2.Tests
 
             Assert.Contains("[alert] Alert: There is a new update !!! Please Update Your App [Update | Cancel]", screen);
             Assert.Contains("[browser] https://play.google.com/store/apps/details?id=com.companyname.PotatoNotificationApp2&hl=en-IN", Send("answer Update"));
+        }
+
+        [Fact]
+        public void AFailingServerWhenTheMenuOpensNeitherOffersAnUpdateNorSignsOut()
+        {
+            LogIn(OtherAdmin);
+            Send("tap Online Payment");
+            ServerFails();
+
+            var screen = Send("back");
+
+            Assert.Contains("== Dashboard (Dashboard)", screen);
+            Assert.DoesNotContain("[alert]", screen);
+            Assert.Equal("2", Pref("UserId"));
         }
 
         [Fact]

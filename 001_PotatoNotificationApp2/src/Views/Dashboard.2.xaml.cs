@@ -450,8 +450,9 @@ namespace PotatoNotificationApp2.Views
             catch (Exception ex)
             {
                 // Every failure inside the routing ends here, so the overlay is always cleared
-                // even when a navigation or alert call throws.
+                // even when a navigation or alert call throws, and the failure is shown.
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
         }
 

@@ -91,9 +91,8 @@ namespace PotatoNotificationApp2.Views
                     Preferences.Remove("Password");
                     Preferences.Remove("LoginId");
                     Preferences.Remove("MobileNo");
-                    // Login is pushed onto the stack, so this page stays below it rather than
-                    // being replaced.
-                    await Navigation.PushAsync(new Login());
+                    // Login replaces the main page, so this page can't be reached again with back.
+                    Application.Current.MainPage = new NavigationPage(new Login());
                 }
             }
             catch (Exception ex)
@@ -107,15 +106,22 @@ namespace PotatoNotificationApp2.Views
         /// </summary>
         public async void CheckAppVersion()
         {
-            // This code must be raised with every released build, or the server comparison works
-            // against the wrong value.
-            var Response = await User.CheckUpdateAppVersioncode(161);//Here you given apps version code 
-            if (Response == 0)
+            try
             {
-                if (await DisplayAlert("Alert", "There is a new update !!! Please Update Your App", "Update", "Cancel"))
+                // This code must be raised with every released build, or the server comparison works
+                // against the wrong value.
+                var Response = await User.CheckUpdateAppVersioncode(161);//Here you given apps version code 
+                if (Response == 0)
                 {
-                    await Browser.OpenAsync("https://play.google.com/store/apps/details?id=com.companyname.PotatoNotificationApp2&hl=en-IN", BrowserLaunchMode.SystemPreferred);
+                    if (await DisplayAlert("Alert", "There is a new update !!! Please Update Your App", "Update", "Cancel"))
+                    {
+                        await Browser.OpenAsync("https://play.google.com/store/apps/details?id=com.companyname.PotatoNotificationApp2&hl=en-IN", BrowserLaunchMode.SystemPreferred);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                UserDialogs.Instance.HideLoading();
             }
         }
 

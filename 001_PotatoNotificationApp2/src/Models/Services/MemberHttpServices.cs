@@ -833,8 +833,8 @@ namespace PotatoNotificationApp2.Models.Services
         }
 
         /// <summary>
-        /// Returns the server's integer, or 0 on any failure, so 0 must not be a result the caller
-        /// treats as a real answer.
+        /// Returns the server's integer, or -1 on any failure, so a failure is never taken for the
+        /// server's 0 (a newer version exists).
         /// </summary>
         public static async Task<int> CheckUpdateAppVersioncode(int Versioncode)
         {
@@ -846,12 +846,12 @@ namespace PotatoNotificationApp2.Models.Services
                 var result = await client.GetStringAsync(obj.baseUrl + string.Format("CheckUpdateAppVersioncode?Versioncode={0}", Versioncode));
                 if (result != null)
                     return JsonConvert.DeserializeObject<int>(result);
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {
                 Debug.WriteLine("CheckUpdateAppVersioncode", ex.Message);
-                return 0;
+                return -1;
             }
         }
 
@@ -876,7 +876,7 @@ namespace PotatoNotificationApp2.Models.Services
 
         /// <summary>
         /// Both DeviceId and MobileNo go into the query without URL encoding; any failure returns
-        /// 0.
+        /// -1, so a failure is never taken for the server's 0 (another device is logged in).
         /// </summary>
         public static async Task<int> DeviceCheckingForApp(string DeviceId, string MobileNo)
         {
@@ -888,12 +888,12 @@ namespace PotatoNotificationApp2.Models.Services
                 var result = await client.GetStringAsync(obj.baseUrl + string.Format("DeviceCheckingForApp?DeviceId={0}&MobileNo={1}", DeviceId, MobileNo));
                 if (result != null)
                     return JsonConvert.DeserializeObject<int>(result);
-                return 0;
+                return -1;
             }
             catch (Exception ex)
             {
                 Debug.WriteLine("DeviceCheckingForApp", ex.Message);
-                return 0;
+                return -1;
             }
         }
     }

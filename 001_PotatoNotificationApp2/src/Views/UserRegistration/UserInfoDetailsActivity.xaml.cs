@@ -84,7 +84,11 @@ namespace PotatoNotificationApp2.Views.UserRegistration
                     MemStoreinfo(phonenumber, userdata.Password, userdata.UserId, userdata.UserName);
                     Application.Current.MainPage = new NavigationPage(new UserFlyout());
                 }
-                
+                else
+                {
+                    UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Message", userdata.Msg, "ok");
+                }
             }
             catch (Exception ex)
             {
