@@ -97,6 +97,14 @@ namespace PotatoNotificationApp2.Tests
         }
 
         [Fact]
+        public void PreviousRateSearchTakesTheDateShown()
+        {
+            LogInAsSubscriber();
+
+            Assert.Contains($"GetHTMLMessageByDate?deviceId=1&Date={Today}&", Send("tap W.B Previous Rate", "tap btnSearch"));
+        }
+
+        [Fact]
         public void SearchWithoutADateAsksForOne()
         {
             LogInAsSubscriber();

@@ -29,6 +29,8 @@ namespace PotatoNotificationApp2.Views
             }
             // The results view stays hidden until Search gives it a source.
             webView1.IsVisible = false;
+            // Search sends the date the picker shows, even when it was never changed.
+            fromdate = datePicker.Date.ToString("yyyy-MM-dd");
 
             DependencyService.Get<IScreenLockService>().LockScreen();
 
