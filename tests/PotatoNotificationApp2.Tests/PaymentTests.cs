@@ -82,7 +82,7 @@ namespace PotatoNotificationApp2.Tests
             Assert.Contains("List listViewEvents (1 rows)", list);
             Assert.Contains("VIP | Amount: | 2500", list);
             Assert.Contains($"Transaction Date: | {Today}", list);
-            Assert.Contains($"[browser] http://billing.example/MemberBill.aspx?txnid={id}", Send("tap row 0 listViewEvents"));
+            Assert.Contains($"[browser] https://billing.example/MemberBill.aspx?txnid={id}", Send("tap row 0 listViewEvents"));
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace PotatoNotificationApp2.Views
             try
             {
                 // The id becomes the txnid query value, e.g. 42 gives txnid=42.
-                var url = new Uri("http://billing.example/MemberBill.aspx?txnid=" + TransactionId);
+                var url = new Uri("https://billing.example/MemberBill.aspx?txnid=" + TransactionId);
                 await OpenBrowser(url);
             }
             catch (Exception)
