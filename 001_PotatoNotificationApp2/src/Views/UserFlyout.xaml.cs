@@ -16,7 +16,8 @@ namespace PotatoNotificationApp2.Views
         void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             var item = e.SelectedItem as UserFlyoutFlyoutMenuItem;
-            if (item == null)
+            // Items that name no page (TargetType null) open nothing.
+            if (item == null || item.TargetType == null)
                 return;
 
             // TargetType must have a public parameterless constructor and derive from Page, or

@@ -27,7 +27,7 @@ namespace PotatoNotificationApp2.Views
                     new UserFlyoutFlyoutMenuItem { Id = 0, Title = "Home", IconSource="Home", TargetType = typeof(Dashboard) },
                     new UserFlyoutFlyoutMenuItem { Id = 1, Title = "W.B Today Rate" , IconSource="TodayRate.png", TargetType = typeof(WestBengalTodayRate)},
                     new UserFlyoutFlyoutMenuItem { Id = 2, Title = "W.B Previous Rate" ,IconSource="TodayRate.png", TargetType = typeof(WBPreviousRate)},
-                    new UserFlyoutFlyoutMenuItem { Id = 3, Title = "Business Profiles" ,IconSource="BusinessProfile.png", TargetType = typeof(WBLoadUnload)},
+                    new UserFlyoutFlyoutMenuItem { Id = 3, Title = "Business Profiles" ,IconSource="BusinessProfile.png", TargetType = typeof(BusinessProfile)},
                     new UserFlyoutFlyoutMenuItem { Id = 4, Title = "W.B Load/Unload" ,IconSource="Loding.png"},
                     new UserFlyoutFlyoutMenuItem { Id = 5, Title = "Gujrat Load/Unload" ,IconSource="Loding.png"},
                     new UserFlyoutFlyoutMenuItem { Id = 6, Title = "Online Payment" ,IconSource="Online.png"},
