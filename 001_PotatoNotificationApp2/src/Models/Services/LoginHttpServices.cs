@@ -65,9 +65,9 @@ namespace PotatoNotificationApp2.Models.Services
                 BaseServices Services = new BaseServices();
                 HttpClient client = new HttpClient();
 
-                // The number is placed into the query string without escaping. GetStringAsync
-                // throws on an error status, and the catch turns that into null.
-                var json = await client.GetStringAsync(Services.baseUrl + $"GetOTP?MobileNo={contactNo}");
+                // The number is URL encoded into the query string. GetStringAsync throws on an
+                // error status, and the catch turns that into null.
+                var json = await client.GetStringAsync(Services.baseUrl + $"GetOTP?MobileNo={Uri.EscapeDataString(contactNo ?? string.Empty)}");
                 if (json != null)
                 {
                     return JsonConvert.DeserializeObject<User>(json);

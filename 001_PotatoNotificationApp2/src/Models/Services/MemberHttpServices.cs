@@ -57,9 +57,9 @@ namespace PotatoNotificationApp2.Models.Services
 
                 HttpClient client = new HttpClient();
 
-                // The state name is put into the query string without URL encoding, so a name with
-                // spaces, & or = changes the request the server sees.
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllDistrictsByStateName?StateName={0}",statename));
+                // The state name is URL encoded, so a name with spaces, & or = reaches the server
+                // as it is.
+                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllDistrictsByStateName?StateName={0}",Uri.EscapeDataString(statename ?? string.Empty)));
                 return JsonConvert.DeserializeObject<List<District>>(result);
             }
             catch (Exception ex)
@@ -116,10 +116,10 @@ namespace PotatoNotificationApp2.Models.Services
                 BaseServices obj = new BaseServices();
 
                 HttpClient client = new HttpClient();
-                // None of the four values is URL encoded, and a null string becomes an empty
-                // value, for example ContactNo=&Name=.
+                // The three texts are URL encoded, and a null string becomes an empty value, for
+                // example ContactNo=&Name=.
                 var result = await client.GetStringAsync(obj.baseUrl + string.Format("UserDetailsGetByContactNo?ContactNo={0}&Name={1}&StateName={2}&DistrictId={3}", 
-                    contactNo, Name, StateName, DistrictId));
+                    Uri.EscapeDataString(contactNo ?? string.Empty), Uri.EscapeDataString(Name ?? string.Empty), Uri.EscapeDataString(StateName ?? string.Empty), DistrictId));
                 if (result != null)
                     return JsonConvert.DeserializeObject<List<User>>(result);
                 return null;
@@ -707,7 +707,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
                 // PageNumber is passed through unchecked, so paging is decided by the server.
                 var result = await client.GetStringAsync(obj.baseUrl + string.Format("BusinessDetailsGetByContactNo?ContactNo={0}&Name={1}&StateName={2}&DistrictId={3}&PageNumber={4}",
-                    contactNo, name, staname, districtId, PageNumber));
+                    Uri.EscapeDataString(contactNo ?? string.Empty), Uri.EscapeDataString(name ?? string.Empty), Uri.EscapeDataString(staname ?? string.Empty), districtId, PageNumber));
                 if (result != null)
                     return JsonConvert.DeserializeObject<List<BusinessProfileViewModel>>(result);
                 return null;
