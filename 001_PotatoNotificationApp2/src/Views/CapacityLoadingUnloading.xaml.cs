@@ -105,6 +105,8 @@ namespace PotatoNotificationApp2.Views
                     // picker instead of the menu.
                     val = 0;
                     webView1.Source = "http://api.cropportal.example/Home/GetUnitCapacityLoadingByYear?Year=" + yearid;
+                    processbar.IsRunning = false;
+                    processbar.IsVisible = false;
                 }
                 return;
             }

@@ -76,6 +76,8 @@ namespace PotatoNotificationApp2.Views
             // maps to 1 and Dec to 12. If no year was picked, yearid is still null and the Year
             // parameter goes out empty.
             webView1.Source = "http://api.agriportal.example/Home/GetUnitLoadingUnloadingByMonth?Month=" + monthid + "&Year=" + yearid +"&selectlanguage="+ Language;
+            processbar.IsRunning = false;
+            processbar.IsVisible = false;
         }
         private void monthPicker_SelectedIndexChanged(object sender, EventArgs e)
         {

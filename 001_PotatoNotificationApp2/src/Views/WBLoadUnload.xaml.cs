@@ -29,8 +29,8 @@ namespace PotatoNotificationApp2.Views
 
 
         /// <summary>
-        /// getrate selects how the page opens. The spinner is stopped only once a report URL has
-        /// been set.
+        /// getrate selects how the page opens. The spinner is stopped once a report URL has been
+        /// set, or when there is no connection for it.
         /// </summary>
         public WBLoadUnload(int getrate)
         {
@@ -104,6 +104,8 @@ namespace PotatoNotificationApp2.Views
                     // main menu.
                     val = 0;
                     webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + monthid + "&Year=" + yearid + "&selectlanguage=" + Language;
+                    processbar.IsRunning = false;
+                    processbar.IsVisible = false;
                 }
             }
             else
@@ -180,6 +182,8 @@ namespace PotatoNotificationApp2.Views
             {
                 // Notify the user there is no connection available
                 DisplayAlert("No Internet!!!", "Please Check Your Internet Connection", "ok");
+                processbar.IsRunning = false;
+                processbar.IsVisible = false;
             }
         }
         private void ConnectApiForNoti(string getMonth, string getYear)
@@ -203,6 +207,8 @@ namespace PotatoNotificationApp2.Views
             {
                 // Notify the user there is no connection available
                 DisplayAlert("No Internet!!!", "Please Check Your Internet Connection", "ok");
+                processbar.IsRunning = false;
+                processbar.IsVisible = false;
             }
         }
         #region Back Button to menu page Section
