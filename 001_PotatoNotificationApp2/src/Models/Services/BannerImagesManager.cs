@@ -40,8 +40,15 @@ namespace PotatoNotificationApp2.Models.Services
                 // Check if data refresh is needed
                 if (IsDataRefreshNeeded())
                 {
-                    // Fetch and cache data
-                    await FetchAndCacheData();
+                    // Fetch and cache data; a failed refresh keeps the cached images
+                    try
+                    {
+                        await FetchAndCacheData();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine("Error refreshing banner images: " + ex.Message);
+                    }
                 }
 
                 // Retrieve cached banner images
@@ -123,6 +130,13 @@ namespace PotatoNotificationApp2.Models.Services
 
         private async Task DownloadAndCacheImages(List<string> imageUrls)
         {
+            // Banners the server no longer lists are dropped from the cache
+            foreach (var cachedUrl in new List<string>(imageCache.Keys))
+            {
+                if (!imageUrls.Contains(cachedUrl))
+                    imageCache.Remove(cachedUrl);
+            }
+
             // Download images from API and cache them locally
             foreach (var imageUrl in imageUrls)
             {
