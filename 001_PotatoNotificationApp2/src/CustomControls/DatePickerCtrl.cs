@@ -13,10 +13,13 @@ namespace PotatoNotificationApp2.CustomControls
         }
 
         /// <summary>
-        /// Plain auto-property: setting it does not go through EnterTextProperty, so bindings do
-        /// not update it.
+        /// Kept in EnterTextProperty, so a binding and the renderers see the same value.
         /// </summary>
-        public string Placeholder { get; set; }
+        public string Placeholder
+        {
+            get => (string)GetValue(EnterTextProperty);
+            set => SetValue(EnterTextProperty, value);
+        }
         public static readonly BindableProperty EnterTextProperty =
            BindableProperty.Create("Placeholder", typeof(string), typeof(DatePickerCtrl), default(string));
     }

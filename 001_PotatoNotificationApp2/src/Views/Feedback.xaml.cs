@@ -83,9 +83,10 @@ namespace PotatoNotificationApp2.Views
                     await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Message", ex.Message, "OK");
             }
         }
 

@@ -30,6 +30,10 @@ namespace PotatoNotificationApp2.Views
         public async void Districts(string statename)  //To populate the districts:
         {
             districts = await District.GetAllDistrictsByState(statename);
+            // A reply for a state no longer picked is dropped, so a slower earlier reply can't
+            // replace the districts of the state picked last.
+            if ((statePicker.SelectedItem as State)?.state != statename)
+                return;
             districtPicker.ItemsSource = districts;
         }
 
