@@ -37,21 +37,20 @@ namespace PotatoNotificationApp2.Tests
         public void AFailingServerIsShownAndLeavesNoEntryPageLoading()
         {
             LogIn(EmployeeAdmin);
-            foreach (var (tile, picker, item) in new[] { ("Potato Market Rate Entry", "todayPicker", "Hooghly Jyoti"), ("UP Market Rate Entry", "todayPicker", "Agra 3797") })
+            foreach (var (steps, search, alert) in new[]
+            {
+                (new[] { "tap Potato Market Rate Entry", "pick todayPicker Hooghly Jyoti" }, "tap search", "[alert] Error:"),
+                (new[] { "tap UP Market Rate Entry", "pick todayPicker Agra 3797" }, "tap search", "[alert] Error:"),
+                (new[] { "tap Unit Market Rate Entry", "pick districtPicker Hooghly", "pick unitPicker Arambagh Cold Storage" }, "tap SEARCH", "[alert] Message:")
+            })
             {
                 Start();
-                Send("tap " + tile, $"pick {picker} {item}");
+                Send(steps);
                 ServerFails();
-                var search = Send("tap search");
-                Assert.Contains("[alert] Error:", search);
-                Assert.DoesNotContain("[loading", search);
+                var screen = Send(search);
+                Assert.Contains(alert, screen);
+                Assert.DoesNotContain("[loading", screen);
             }
-            Start();
-            Send("tap Unit Market Rate Entry", "pick districtPicker Hooghly", "pick unitPicker Arambagh Cold Storage");
-            ServerFails();
-            var unitSearch = Send("tap SEARCH");
-            Assert.Contains("[alert] Message:", unitSearch);
-            Assert.DoesNotContain("[loading", unitSearch);
 
             foreach (var tile in new[] { "Potato Market Rate Entry", "UP Market Rate Entry", "All India Market Rate Entry", "New Potato Market Rate Entry" })
             {
