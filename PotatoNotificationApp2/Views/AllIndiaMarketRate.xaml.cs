@@ -34,7 +34,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
 
             Language = Preferences.Get("Language", "Eng");
-            var mob = Preferences.Get("MobileNo", "");
 
             // ADD BANNER
             bannerImage.Source = @"https://ratesportal.example/bannerimages.aspx";

@@ -24,7 +24,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
             processbar.IsRunning = true;
             processbar.IsVisible = true;
-            string mobno = Preferences.Get("MobileNo", "");
             
                 bannerImage.Source = "https://cropportal.example/bannerimages.aspx";
            

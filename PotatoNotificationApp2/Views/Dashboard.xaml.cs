@@ -34,7 +34,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
 
-            var PhoneNo = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://market-rates.example/bannerimages.aspx";
             // All rate-entry tiles start hidden. Only IsAdminChecking reveals them, after the
             // permission calls return.

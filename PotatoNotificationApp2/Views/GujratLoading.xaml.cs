@@ -15,7 +15,6 @@ namespace PotatoNotificationApp2.Views
         public GujratLoading(int getrate)
         {
             InitializeComponent ();
-            string mobileNoValue = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://market-rates.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");
             currentMonth = DateTime.Now.Month.ToString();

@@ -23,7 +23,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
             processbar.IsRunning = true;
             processbar.IsVisible = true;
-            Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://agriportal.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");
             currentMonth = (DateTime.Now.Month).ToString();           

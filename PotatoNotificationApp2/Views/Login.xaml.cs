@@ -19,7 +19,6 @@ namespace PotatoNotificationApp2.Views
         {
             InitializeComponent();
 
-            string language = Preferences.Get("Language", "en");
         }
 
         private void chkPassword_CheckedChanged(object sender, CheckedChangedEventArgs e)

@@ -66,7 +66,6 @@ namespace PotatoNotificationApp2.Views
         }
         public async void GetBannerImages()
         {
-            var midNo = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://portal.example/bannerimages.aspx";
         }
         private async void bannerImage_Navigated(object sender, WebNavigatedEventArgs e)

@@ -21,7 +21,6 @@ namespace PotatoNotificationApp2.Views
         {
 
             InitializeComponent();
-            string MobileNo = Preferences.Get("MobileNo", "");
 
             bannerImage.Source = "https://croprates.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");

@@ -24,7 +24,6 @@ namespace PotatoNotificationApp2.Views
         {
             InitializeComponent();
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            var mobileNo= Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://portal.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");
             if (getrate==1)

@@ -37,7 +37,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
             processbar.IsRunning = true;
             processbar.IsVisible = true;
-            var gm = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://cropstats.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");
             currentMonth = DateTime.Now.Month.ToString();

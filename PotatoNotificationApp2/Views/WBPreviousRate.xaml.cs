@@ -16,7 +16,6 @@ namespace PotatoNotificationApp2.Views
 		public WBPreviousRate()
 		{
 			InitializeComponent ();
-            var mbno = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://ratesportal.example/bannerimages.aspx";
             Language = Xamarin.Essentials.Preferences.Get("Language", "Eng");
             // Any other language code keeps the English title set in the XAML.

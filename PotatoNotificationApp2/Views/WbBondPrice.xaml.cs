@@ -32,7 +32,6 @@ namespace PotatoNotificationApp2.Views
         {
             InitializeComponent();
 
-            var mobileNumber = Xamarin.Essentials.Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://www.marketrates.example/bannerimages.aspx";
             Language = Xamarin.Essentials.Preferences.Get("Language", "Eng");
             if (getrate == 1)

@@ -24,7 +24,6 @@ namespace PotatoNotificationApp2.Views
             InitializeComponent();
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
 
-            var mobile = Preferences.Get("MobileNo", "");
             bannerImage.Source = "https://rates-portal.example/bannerimages.aspx";
             Language = Preferences.Get("Language", "Eng");
             // Must come after reading Language, since the request URL embeds it.
