@@ -163,8 +163,8 @@ namespace PotatoNotificationApp2.Views
             var lowratetxt = txtLowRate.Text;
             // Empty or null entries are sent as "" rather than null. The text is not checked to be
             // numeric.
-            highrate = (string.IsNullOrEmpty(highratetxt) ? "" : Convert.ToString(txtHighRate.Text));
-            lowrate = (string.IsNullOrEmpty(lowratetxt) ? "" : Convert.ToString(txtLowRate.Text));
+            highrate = (string.IsNullOrEmpty(highratetxt) ? "" : txtHighRate.Text);
+            lowrate = (string.IsNullOrEmpty(lowratetxt) ? "" : txtLowRate.Text);
 
             SaveRate();
         }

@@ -125,10 +125,8 @@ namespace PotatoNotificationApp2.Views
 
             if (CrossConnectivity.Current.IsConnected == true)
             {
-                string year = getYear;
-                string month = Convert.ToString(getMonth);
                 val = 0;
-                webView1.Source = "http://api.cropportal.example/Home/GetUnitCapacityLoadingByYear?Year=" + year;
+                webView1.Source = "http://api.cropportal.example/Home/GetUnitCapacityLoadingByYear?Year=" + getYear;
                 // The spinner is hidden as soon as the URL is assigned, not when the page finishes
                 // loading; with no connection it keeps running.
                 processbar.IsRunning = false;

@@ -215,7 +215,7 @@ namespace PotatoNotificationApp2.Views
                 var Token = Preferences.Get("IndiaPotatoTocken", "");
                 // A non-numeric "UserId" preference throws here and falls to the catch, so the
                 // token is not saved.
-                await User.SaveDeviceTokenFromMobile(Convert.ToInt32(Preferences.Get("UserId", "0")), Convert.ToString(Token));
+                await User.SaveDeviceTokenFromMobile(Convert.ToInt32(Preferences.Get("UserId", "0")), Token);
                 UserDialogs.Instance.HideLoading();
             }
             catch (Exception ex)

@@ -113,10 +113,8 @@ namespace PotatoNotificationApp2.Views
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
-                String getyear = getYear;
-                String getmonth = Convert.ToString(getMonth);
                 val = 0;
-                webView1.Source = "http://api.market-rates.example/Home/GetGujratLoadingUnloadingByMonth?Month=" + getmonth + "&Year=" + getyear + "&selectlanguage=" + Language;
+                webView1.Source = "http://api.market-rates.example/Home/GetGujratLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
             }
             else
             {

@@ -106,7 +106,7 @@ namespace PotatoNotificationApp2.Views
             {
                 var user = new User()
                 {
-                    UserId = Convert.ToInt32(UserId),
+                    UserId = UserId,
                     UserName=txtUserName.Text,
                     DistrictId=districtId,
                     Block=txtBlock.Text,

@@ -167,12 +167,9 @@ namespace PotatoNotificationApp2.Views
                 // Do something that requires an Internet connection
 
 
-                var finalyear = getYear;
-                var finalmonth = Convert.ToString(getMonth);
-
                 // A previous-month report counts as a search, so back returns to the form.
                 val = 0;
-                webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + finalmonth + "&Year=" + finalyear + "&selectlanguage=" + Language;
+                webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
 
                 processbar.IsRunning = false;
                 processbar.IsVisible = false;
@@ -192,12 +189,9 @@ namespace PotatoNotificationApp2.Views
                 // Do something that requires an Internet connection
 
 
-                var finalyear = getYear;
-                var finalmonth = Convert.ToString(getMonth);
-
                 // Marks a report opened from a notification, so back leaves for the main menu.
                 val = 2;
-                webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + finalmonth + "&Year=" + finalyear + "&selectlanguage=" + Language;
+                webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
 
                 processbar.IsRunning = false;
                 processbar.IsVisible = false;

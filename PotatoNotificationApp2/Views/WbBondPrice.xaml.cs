@@ -91,7 +91,7 @@ namespace PotatoNotificationApp2.Views
                 // otherwise the requested 250 stays.
                 if (int.TryParse(heightstring, out height))
                 {
-                    (bannerImage).HeightRequest = height;
+                    bannerImage.HeightRequest = height;
                 }
             }
             catch (Exception ex)
@@ -144,7 +144,7 @@ namespace PotatoNotificationApp2.Views
                 // Set the WebView height
                 if (int.TryParse(heightstring, out height))
                 {
-                    (webView1).HeightRequest = height;
+                    webView1.HeightRequest = height;
                 }
             }
             catch (Exception ex)

@@ -52,7 +52,7 @@ namespace PotatoNotificationApp2.Views.Admin
                 blocks = await BlockMaster.GetAllPotatoRateBlocks(0);
                 if (blocks != null)
                 {
-                    todayPicker.ItemsSource = (System.Collections.IList)blocks;
+                    todayPicker.ItemsSource = blocks;
                     UserDialogs.Instance.HideLoading();
                 }
                 else
@@ -115,8 +115,8 @@ namespace PotatoNotificationApp2.Views.Admin
             string b = txtHighRate.Text;
             string bb = txtLowRate.Text;
             // Null and empty text both become "" so the saved rate is never null.
-            highrate = (b == null || b.Equals("")) ? "" : Convert.ToString(txtHighRate.Text);
-            lowrate = (bb == null || bb.Equals("")) ? "" : Convert.ToString(txtLowRate.Text);
+            highrate = (b == null || b.Equals("")) ? "" : txtHighRate.Text;
+            lowrate = (bb == null || bb.Equals("")) ? "" : txtLowRate.Text;
             SaveRate();
         }
 

@@ -142,8 +142,8 @@ namespace PotatoNotificationApp2.Views.Admin
         {
             string highRateText = txtHighRate.Text; string lowRateText = txtLowRate.Text;
             // Empty or null input is normalised to an empty string before saving.
-            highrate = string.IsNullOrEmpty(highRateText) ? "" : Convert.ToString(txtHighRate.Text);
-            lowrate = string.IsNullOrEmpty(lowRateText) ? "" : Convert.ToString(txtLowRate.Text);
+            highrate = string.IsNullOrEmpty(highRateText) ? "" : txtHighRate.Text;
+            lowrate = string.IsNullOrEmpty(lowRateText) ? "" : txtLowRate.Text;
             SaveRate();
         }
         private void btnSave_Clicked(object sender, EventArgs e)
