@@ -120,7 +120,7 @@ namespace PotatoNotificationApp2
             string currentToken = Preferences.Get("IndiaPotatoTocken", "");
             // With no stored UserId the server gets 0; a stored value that is not an integer makes
             // Convert.ToInt32 throw.
-            var response = await Models.User.SaveDeviceTokenFromMobile(Convert.ToInt32(Preferences.Get("UserId", "0")), currentToken);
+            await Models.User.SaveDeviceTokenFromMobile(Convert.ToInt32(Preferences.Get("UserId", "0")), currentToken);
         }
     }
 

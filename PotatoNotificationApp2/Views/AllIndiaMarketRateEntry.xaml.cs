@@ -29,9 +29,8 @@ namespace PotatoNotificationApp2.Views
         {
             InitializeComponent();
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            var userid = Preferences.Get("UserId", "0");
             frmentry.IsVisible = false;
-            UserId = userid;
+            UserId = Preferences.Get("UserId", "0");
 
             BindBlocks();
         }
@@ -104,7 +103,6 @@ namespace PotatoNotificationApp2.Views
         {
             try
             {
-                BlockMaster blockmarketstoreldtl = new BlockMaster();
                 blockmarkets = await MemberHttpServices.BlockMasterMarketRate_Get_ByBlockId(BlockWithStateId);
                 // Only the first returned row is read. An empty list throws here, and the catch
                 // below reports the exception message.
@@ -112,7 +110,6 @@ namespace PotatoNotificationApp2.Views
                 var bondRate = blockmarkets[0].Bond;
                 var avgRate = blockmarkets[0].Avg;
                 var ename = blockmarkets[0].MemberName;
-                var userid = blockmarkets[0].CreatedBy;
                 // A BlockWithStateId of zero or less on the returned row is treated as a failed
                 // lookup, not as an empty rate.
                 if (blkstatid > 0)

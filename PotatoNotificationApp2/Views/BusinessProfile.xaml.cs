@@ -127,7 +127,6 @@ namespace PotatoNotificationApp2.Views
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
             string StateNamebybyuser = "";
-            string ContactNumber = FilterContactNo;
             if (StateName == "")
             {
                 StateNamebybyuser =  "";
@@ -141,7 +140,7 @@ namespace PotatoNotificationApp2.Views
             {
                 // A null result means no data. This clears all saved filters, so the next page
                 // instance loads unfiltered.
-                userobj = await BusinessProfileViewModel.GetBusinessProfileDetails(ContactNumber, Name, StateNamebybyuser, DistrictId, PageNumber);
+                userobj = await BusinessProfileViewModel.GetBusinessProfileDetails(FilterContactNo, Name, StateNamebybyuser, DistrictId, PageNumber);
                 if (userobj != null)
                 {
                     if (move == 1)

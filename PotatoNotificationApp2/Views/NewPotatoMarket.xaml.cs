@@ -103,8 +103,6 @@ namespace PotatoNotificationApp2.Views
         {
             webView1.IsVisible = true;
             stcklayout.IsVisible = false;
-            var GetSelectDt = datePicker.Date.ToString();
-            var GetToDtSplit = GetSelectDt.Split(' ')[0].Split('/');
             // The query always uses the fixed yyyy-MM-dd form, whatever the picker's dd/MM/yyyy
             // display format.
             var dt = datePicker.Date.ToString("yyyy-MM-dd");

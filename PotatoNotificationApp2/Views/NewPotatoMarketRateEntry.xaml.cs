@@ -43,8 +43,7 @@ namespace PotatoNotificationApp2.Views
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
             // The stored id defaults to "0" when absent; Convert.ToInt32 throws on a non-numeric
             // stored value.
-            var get = Preferences.Get("UserId", "0");
-            userid = Convert.ToInt32(get);
+            userid = Convert.ToInt32(Preferences.Get("UserId", "0"));
             frmentry.IsVisible = false;
             BindMarket();
 

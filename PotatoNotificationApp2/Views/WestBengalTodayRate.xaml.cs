@@ -43,8 +43,7 @@ namespace PotatoNotificationApp2.Views
         private void ConnectApi()
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            var htmlMessage = $"http://api.rates-portal.example/home/GetHTMLMessageToday?deviceId=DeviceId&selectlanguage={Language}";
-            webView1.Source = htmlMessage;
+            webView1.Source = $"http://api.rates-portal.example/home/GetHTMLMessageToday?deviceId=DeviceId&selectlanguage={Language}";
             webView1.VerticalOptions = LayoutOptions.FillAndExpand;
             webView1.HorizontalOptions = LayoutOptions.FillAndExpand;
             UserDialogs.Instance.HideLoading();

@@ -60,9 +60,8 @@ namespace PotatoNotificationApp2.Views
             // event with no selected item, so there is nothing to store.
             if (selected == null)
                 return;
-            int d = selected.DistrictId;
             // The id is saved as text, read back under the same key.
-            Preferences.Set("Bpdistrictid", d.ToString());
+            Preferences.Set("Bpdistrictid", selected.DistrictId.ToString());
         }
     }
 }

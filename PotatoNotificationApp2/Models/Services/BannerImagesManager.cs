@@ -161,8 +161,7 @@ namespace PotatoNotificationApp2.Models.Services
             var imageBytes = await HttpClient.GetByteArrayAsync(imageUrl);
 
             // Convert the image bytes to an ImageSource
-            var imageSource = ImageSource.FromStream(() => new MemoryStream(imageBytes));
-            return imageSource;
+            return ImageSource.FromStream(() => new MemoryStream(imageBytes));
         }
         private List<BannerImage> CreateBannerImages(List<string> imageUrls)
         {
@@ -256,8 +255,7 @@ namespace PotatoNotificationApp2.Models.Services
 
         private ImageSource ByteArrayToImageSource(byte[] byteArray)
         {
-            var imageSource = ImageSource.FromStream(() => new MemoryStream(byteArray));
-            return imageSource;
+            return ImageSource.FromStream(() => new MemoryStream(byteArray));
         }
 
 

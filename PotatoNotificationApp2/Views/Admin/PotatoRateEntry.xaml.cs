@@ -37,8 +37,7 @@ namespace PotatoNotificationApp2.Views.Admin
             frmentry.IsVisible = false;
             // "0" is the fallback when no user is stored; SaveRate parses this with int.Parse, so
             // a non-numeric stored value would throw there.
-            var dev_Id = Xamarin.Essentials.Preferences.Get("UserId", "0");
-            UserId = dev_Id;
+            UserId = Xamarin.Essentials.Preferences.Get("UserId", "0");
             BindBlocks();
         }
 
@@ -124,7 +123,6 @@ namespace PotatoNotificationApp2.Views.Admin
         {
             try
             {
-                BlockMaster s = new BlockMaster();
                 blockmarkets = await BlockMaster.GetAllPotatoRateBlocks(BlockWithStateId);
                 // Assumes the lookup returns at least one row; a failed lookup or an empty list
                 // throws here, and the catch below reports it.
@@ -132,7 +130,6 @@ namespace PotatoNotificationApp2.Views.Admin
                 var lowrate = blockmarkets[0].Bond;
                 var highrate = blockmarkets[0].Avg;
                 var updatedby = blockmarkets[0].MemberName;
-                var creatdby = blockmarkets[0].CreatedBy;
                 if (bid > 0)
                 {
 

@@ -28,8 +28,7 @@ namespace PotatoNotificationApp2.Views.Admin
             InitializeComponent();
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
             frmentry.IsVisible = false;
-            string UserIdLog = Preferences.Get("UserId", "0");
-            UserId = UserIdLog;
+            UserId = Preferences.Get("UserId", "0");
             // Not awaited, so the constructor returns while blocks are still loading.
             BindBlocks();
         }
@@ -83,8 +82,7 @@ namespace PotatoNotificationApp2.Views.Admin
                     UserDialogs.Instance.ShowLoading("Loading Please Wait");
                     frmentry.IsVisible = true;
                     DateTime today = DateTime.Today;
-                    string getdatetoday = today.ToString("D");
-                    txtdate.Text = getdatetoday;
+                    txtdate.Text = today.ToString("D");
                     // Runs without being awaited; the form is made visible before the rates
                     // arrive, so the fields briefly show earlier values.
                     SearchBlockMasterRate(BlockWithStateId);
@@ -101,13 +99,12 @@ namespace PotatoNotificationApp2.Views.Admin
             try
             {
                 
-                BlockMaster PotatoRate = new BlockMaster();
                 blockmarkets = await BlockMaster.GetAllUPPotatoRateBlocks(BlockWithStateId);
                 // Only the first returned row is read; a failed lookup or an empty list throws
                 // here, and the catch reports it.
                 int blockWithStateId = blockmarkets[0].BlockWithStateId;
                 string bond = blockmarkets[0].Bond; string avg = blockmarkets[0].Avg;
-                string memberName = blockmarkets[0].MemberName; int createdBy = blockmarkets[0].CreatedBy;
+                string memberName = blockmarkets[0].MemberName;
 
                 if (blockWithStateId > 0)
                 {

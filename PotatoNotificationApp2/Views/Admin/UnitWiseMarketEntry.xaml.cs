@@ -55,11 +55,9 @@ namespace PotatoNotificationApp2.Views.Admin
 
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
 
-            string userstring = Preferences.Get("UserId", "0");
-
             // When no user is stored, this falls back to "0". A stored value that is not numeric
             // would throw here, inside the constructor.
-            userid = Convert.ToInt32(userstring);
+            userid = Convert.ToInt32(Preferences.Get("UserId", "0"));
 
             // The rate form stays hidden until a search with a district and unit chosen.
             frmentry.IsVisible = false;
