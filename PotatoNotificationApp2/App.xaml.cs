@@ -14,7 +14,7 @@ namespace PotatoNotificationApp2
             InitializeComponent();
             // The app always uses the light theme, whatever the device setting.
             Application.Current.UserAppTheme = OSAppTheme.Light;
-            var potoID = Preferences.Get("UserId", null);
+            var userId = Preferences.Get("UserId", null);
 
             // The token is stored before SaveTocken runs because SaveTocken reads it back from
             // Preferences rather than from the event.
@@ -88,7 +88,7 @@ namespace PotatoNotificationApp2
                     }
                 }
             };
-            if (potoID != null)
+            if (userId != null)
             {
                 MainPage = new Views.MainMenu.MenuMasterPage();
             }

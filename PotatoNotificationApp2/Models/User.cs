@@ -57,12 +57,9 @@ namespace PotatoNotificationApp2.Models
         public List<User> userdetails { get; set; }
 
         #region Static Method
-        /// <summary>
-        /// The parameter is named EmployeeId, but it is passed as the user id of the token record.
-        /// </summary>
-        public static async Task<string> SaveDeviceTokenFromMobile(int EmployeeId, string FCMTocken)
+        public static async Task<string> SaveDeviceTokenFromMobile(int UserId, string FCMTocken)
         {
-            return await LoginHttpServices.SaveDeviceTokenFromMobile(EmployeeId, FCMTocken);
+            return await LoginHttpServices.SaveDeviceTokenFromMobile(UserId, FCMTocken);
         }
         /// <summary>
         /// Posts to the same endpoint as UserOTPLoginAsync; only the flag differs.

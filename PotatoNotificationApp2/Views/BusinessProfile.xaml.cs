@@ -71,11 +71,11 @@ namespace PotatoNotificationApp2.Views
             // After the cast, selectedItem is null if the tapped item is not a
             // BusinessProfileViewModel, and the property reads below would then throw.
             var selectedItem = e.Item as BusinessProfileViewModel;
-            var t = sender as ListView;
+            var tappedList = sender as ListView;
             // Clearing the selection lets the same card be tapped again after returning from the
             // details page.
-            if (t != null)
-                t.SelectedItem = null;
+            if (tappedList != null)
+                tappedList.SelectedItem = null;
             await Navigation.PushAsync(new BusinessProfileDetails(selectedItem.Name, selectedItem.CompanyName, selectedItem.Establishment, selectedItem.SupplierType,
                 selectedItem.State, selectedItem.DistrictName, selectedItem.Unit, selectedItem.City, selectedItem.Mobile, selectedItem.Email, 
                 selectedItem.GSTNumber, selectedItem.TurnOver,selectedItem.ProfilePicturePath));
@@ -126,21 +126,21 @@ namespace PotatoNotificationApp2.Views
         private async void SearchUserList(int PageNumber)
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            string StateNamebybyuser = "";
+            string StateNameByUser = "";
             if (StateName == "")
             {
-                StateNamebybyuser =  "";
+                StateNameByUser =  "";
             }
             else
             {
-                  StateNamebybyuser = StateName;
+                  StateNameByUser = StateName;
             }
      
             try
             {
                 // A null result means no data. This clears all saved filters, so the next page
                 // instance loads unfiltered.
-                userobj = await BusinessProfileViewModel.GetBusinessProfileDetails(FilterContactNo, Name, StateNamebybyuser, DistrictId, PageNumber);
+                userobj = await BusinessProfileViewModel.GetBusinessProfileDetails(FilterContactNo, Name, StateNameByUser, DistrictId, PageNumber);
                 if (userobj != null)
                 {
                     if (move == 1)

@@ -18,7 +18,7 @@ namespace PotatoNotificationApp2.Views
         BusinessProfileViewModel obj = new BusinessProfileViewModel();
         public BusinessProfileDetails(String Name, String CompanyName, String Establishment, String SupplierType, String State, String DistrictName, String Unit, String City, String Mobile, String Email, String GSTNumber, String TurnOver,String ProfilePicturePath)
         {
-            // Must run before BindDate, because the labels and the image it writes to are created
+            // Must run before BindData, because the labels and the image it writes to are created
             // here.
             InitializeComponent();
 
@@ -41,10 +41,10 @@ namespace PotatoNotificationApp2.Views
                     obj.GSTNumber = GSTNumber;
                     obj.TurnOver = TurnOver;
 
-                    // Hidden before BindDate, which shows and hides the loading indicator again
+                    // Hidden before BindData, which shows and hides the loading indicator again
                     // itself.
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                    BindDate();
+                    BindData();
                 }
 
 
@@ -66,7 +66,7 @@ namespace PotatoNotificationApp2.Views
         /// values set before the call. It is async void and not awaited, so its errors are caught
         /// and shown by its own catch block, not the constructor's.
         /// </summary>
-        private async void BindDate()
+        private async void BindData()
         {
             try
             {

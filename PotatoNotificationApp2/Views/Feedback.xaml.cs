@@ -58,22 +58,22 @@ namespace PotatoNotificationApp2.Views
         private async void PostComplaint()
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            ComplaintMasterModel model2 = new ComplaintMasterModel();
-            model2.ComplaintBody = editor.Text;
+            ComplaintMasterModel model = new ComplaintMasterModel();
+            model.ComplaintBody = editor.Text;
             // UserId is stored as a string; when none is stored, the default "0" makes ComplaintBy
             // 0.
-            model2.ComplaintBy = Convert.ToInt32( Preferences.Get("UserId","0"));
-            model2.ComplaintId = 0;
-            model2.ComplanitType = complaintype;
+            model.ComplaintBy = Convert.ToInt32( Preferences.Get("UserId","0"));
+            model.ComplaintId = 0;
+            model.ComplanitType = complaintype;
             try
             {
-                string callfunction = await ComplaintMasterModel.PostComplaint(model2);
+                string result = await ComplaintMasterModel.PostComplaint(model);
                 // A null reply counts as failure; any other string is the service's message shown
                 // to the user.
-                if(callfunction!=null)
+                if(result!=null)
                 {
                     UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Alert", callfunction, "OK");
+                    await DisplayAlert("Alert", result, "OK");
                     // Cleared only on success, so text from a failed post stays for a retry.
                     editor.Text = "";
                 }

@@ -121,12 +121,12 @@ namespace PotatoNotificationApp2.Views
             try
             {
                 frmentry.IsVisible = true;
-                var list = await NewPotatoMarketRate.NewPotatoMarketRate_Get_ByMarketId(MarketId);
+                var rate = await NewPotatoMarketRate.NewPotatoMarketRate_Get_ByMarketId(MarketId);
                 // The record's MarketId is taken as the rate id; a value of 0 or less skips
                 // filling the fields.
-                NEWPOTATORATEID = list.MarketId;
-                string lowRate = list.NewPotatoBond;
-                string AvgRate = list.NewPotatoAvg;
+                NEWPOTATORATEID = rate.MarketId;
+                string lowRate = rate.NewPotatoBond;
+                string AvgRate = rate.NewPotatoAvg;
                 if (NEWPOTATORATEID > 0)
                 {
                     // "000" and null both count as no rate entered; if either rate is real, the
@@ -135,7 +135,7 @@ namespace PotatoNotificationApp2.Views
                     {
                         txtHighRate.Text = AvgRate;
                         txtLowRate.Text = lowRate;
-                        txtupdatedby.Text = "Entry By " + list.MemberName;
+                        txtupdatedby.Text = "Entry By " + rate.MemberName;
                         btnSave.Text = "Update";
                         UserDialogs.Instance.HideLoading();
                     }

@@ -28,10 +28,10 @@ namespace PotatoNotificationApp2.Views
             {
                 // A null list shows the "No Data Found" alert. An empty list is bound as it is, so
                 // no alert appears.
-                List<NotificationHistory> listNotificationIds = await NotificationHistory.NotificationGetAll();
-                if (listNotificationIds != null)
+                List<NotificationHistory> notifications = await NotificationHistory.NotificationGetAll();
+                if (notifications != null)
                 {
-                    listViewEvents.ItemsSource = listNotificationIds;
+                    listViewEvents.ItemsSource = notifications;
                 }
                 else
                 {

@@ -69,11 +69,11 @@ namespace PotatoNotificationApp2.Views.Admin
 
         private void todayPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            BlockMaster t = todayPicker.SelectedItem as BlockMaster;
+            BlockMaster selectedblock = todayPicker.SelectedItem as BlockMaster;
             // Cast result is used without a null check, so a change that leaves no item selected
             // would throw here.
-            BlockWithStateId = t.BlockWithStateId;
-            BlockName = t.BlockName;
+            BlockWithStateId = selectedblock.BlockWithStateId;
+            BlockName = selectedblock.BlockName;
         }
 
         private void btnSave_Clicked_1(object sender, EventArgs e)
@@ -166,20 +166,20 @@ namespace PotatoNotificationApp2.Views.Admin
         private async void SaveRate()
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            BlockMaster p = new BlockMaster();
+            BlockMaster PotatoRate = new BlockMaster();
             // Bond carries the low rate and Avg the high rate, matching how SearchBlockMasterRate
             // reads them back.
-            p.Bond = lowrate;
-            p.Avg = highrate;
-            p.BlockWithStateId = BlockWithStateId;
-            p.CreatedBy = int.Parse(UserId);
+            PotatoRate.Bond = lowrate;
+            PotatoRate.Avg = highrate;
+            PotatoRate.BlockWithStateId = BlockWithStateId;
+            PotatoRate.CreatedBy = int.Parse(UserId);
             try
             {
-                var msg = await BlockMaster.AddPotatoRate_Save(p);
+                var msg = await BlockMaster.AddPotatoRate_Save(PotatoRate);
                 if (msg != null)
                 {
                     UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Message", msg.ToString(), "OK");
+                    await DisplayAlert("Message", msg, "OK");
                 }
                 else
                 {
@@ -187,10 +187,10 @@ namespace PotatoNotificationApp2.Views.Admin
                     await DisplayAlert("Message", "Something is Wrong! Try again!", "OK");
                 }
             }
-            catch (Exception t)
+            catch (Exception ex)
             {
                 UserDialogs.Instance.HideLoading();
-                await DisplayAlert("Message", t.Message, "OK");
+                await DisplayAlert("Message", ex.Message, "OK");
             }
         }
     }

@@ -100,26 +100,26 @@ namespace PotatoNotificationApp2.Views.UserRegistration
 			UserDialogs.Instance.ShowLoading("Loading Please Wait");
 			try
 			{
-				User rs = new User();
-				User rr = new User();
-				rs.LoginId = PhoneNumber;
-				rs.DeviceId = DeviceId;
-				rs.PrimaryContactNo = PhoneNumber;
-				rs.selectlanguage = selectlanguage;
+				User user = new User();
+				User userdata = new User();
+				user.LoginId = PhoneNumber;
+				user.DeviceId = DeviceId;
+				user.PrimaryContactNo = PhoneNumber;
+				user.selectlanguage = selectlanguage;
 				try
 				{
-					rr = await User.UserPhoneNumberRegistration(rs);
-					// A UserId of 0 is taken as a refusal from the backend, and rr.Msg is then
+					userdata = await User.UserPhoneNumberRegistration(user);
+					// A UserId of 0 is taken as a refusal from the backend, and userdata.Msg is then
 					// shown as the error text.
-					if (rr.UserId != 0)
+					if (userdata.UserId != 0)
 					{
 						UserDialogs.Instance.HideLoading();
-						await Navigation.PushAsync(new AddressPage(PhoneNumber,rr.UserId));
+						await Navigation.PushAsync(new AddressPage(PhoneNumber,userdata.UserId));
 					}
 					else
 					{
 						UserDialogs.Instance.HideLoading();
-						await DisplayAlert("Error", rr.Msg, "Ok");
+						await DisplayAlert("Error", userdata.Msg, "Ok");
 					}
 
 
