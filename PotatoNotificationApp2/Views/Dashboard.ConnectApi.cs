@@ -504,7 +504,7 @@ namespace PotatoNotificationApp2.Views
             DateTime lastWriteTime = File.GetLastWriteTime(GetCacheFilePath());
             TimeSpan cacheDuration = DateTime.Now - lastWriteTime;
             // Strict less-than, so a file exactly one day old counts as expired.
-            return cacheDuration.TotalDays < 1;
+            return cacheDuration.TotalDays < RefreshIntervalDays;
         }
 
         private void SaveToCache(List<BannerImages> images)
