@@ -102,7 +102,7 @@ namespace PotatoNotificationApp2.Models.Services
 
         private async Task<string> FetchBannerImageData()
         {
-            var url = $"https://api.croprates.example/api/apimain/BannerImageGetAll";
+            var url = "https://api.croprates.example/api/apimain/BannerImageGetAll";
             var response = await HttpClient.GetAsync(url);
 
             if (response.IsSuccessStatusCode)

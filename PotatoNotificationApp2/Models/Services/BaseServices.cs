@@ -5,6 +5,6 @@ namespace PotatoNotificationApp2.Models.Services
         /// <summary>
         /// Every endpoint name is appended straight onto this, so the trailing slash is needed.
         /// </summary>
-        public string baseUrl = Xamarin.Essentials.Preferences.Get("BaseUrl", string.Format("https://api.croprates.example/api/apimain/"));
+        public string baseUrl = Xamarin.Essentials.Preferences.Get("BaseUrl", "https://api.croprates.example/api/apimain/");
     }
 }

@@ -21,7 +21,7 @@ namespace PotatoNotificationApp2.Models.Services
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
             // A new HttpClient is made per call, with the default timeout; only UserLoginAsync
             // sets its own.
-            var response = await client.PostAsync(Services.baseUrl + $"SaveDeviceTokenFromMobile", content);
+            var response = await client.PostAsync(Services.baseUrl + "SaveDeviceTokenFromMobile", content);
             if (response.IsSuccessStatusCode)
             {
                 var Json = await response.Content.ReadAsStringAsync();
@@ -49,7 +49,7 @@ namespace PotatoNotificationApp2.Models.Services
             client.Timeout = TimeSpan.FromSeconds(120);
             HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            var response = await client.PostAsync(Services.baseUrl + $"OTPLogin", content);
+            var response = await client.PostAsync(Services.baseUrl + "OTPLogin", content);
             if (response.IsSuccessStatusCode)
             {
                 var Json = await response.Content.ReadAsStringAsync();
@@ -94,7 +94,7 @@ namespace PotatoNotificationApp2.Models.Services
             HttpClient client = new HttpClient();
             HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
             content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            var response = await client.PostAsync(Services.baseUrl + $"OTPLogin", content);
+            var response = await client.PostAsync(Services.baseUrl + "OTPLogin", content);
             if (response.IsSuccessStatusCode)
             {
                 var Json = await response.Content.ReadAsStringAsync();

@@ -30,9 +30,7 @@ namespace PotatoNotificationApp2.Models.Services
                 // its own connection.
                 HttpClient client = new HttpClient();
 
-                // string.Format with no placeholders returns the text unchanged, so this is a
-                // plain concatenation of baseUrl and the endpoint name.
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllStates"));
+                string result = await client.GetStringAsync(obj.baseUrl + "GetAllStates");
                 return JsonConvert.DeserializeObject<List<State>>(result);
             }
             catch (Exception ex)
@@ -79,7 +77,7 @@ namespace PotatoNotificationApp2.Models.Services
                 BaseServices obj = new BaseServices();
 
                 HttpClient client = new HttpClient();
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllDistricts"));
+                string result = await client.GetStringAsync(obj.baseUrl + "GetAllDistricts");
                 return JsonConvert.DeserializeObject<List<District>>(result);
             }
             catch (Exception ex)
@@ -141,7 +139,7 @@ namespace PotatoNotificationApp2.Models.Services
 
             var client = new HttpClient();
             var stringContent = JsonConvert.SerializeObject(model);
-            var uri = obj.baseUrl + string.Format("InitiateTransaction");
+            var uri = obj.baseUrl + "InitiateTransaction";
 
             HttpContent content = new StringContent(stringContent);
             // The JSON content type is set by hand because StringContent defaults to text/plain.
@@ -167,7 +165,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(obj);
-                var uri = obj2.baseUrl + string.Format("PostComplaint");
+                var uri = obj2.baseUrl + "PostComplaint";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -283,7 +281,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 HttpClient client = new HttpClient();
                 // The endpoint takes no unit id, even though its name mentions one.
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("getDistrictByUnitId"));
+                string result = await client.GetStringAsync(obj.baseUrl + "getDistrictByUnitId");
                 return JsonConvert.DeserializeObject<List<DistrictMaster>>(result);
             }
             catch (Exception ex)
@@ -345,7 +343,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(obj);
-                var uri = obj2.baseUrl + string.Format("UnitWiseMarketRate_Save");
+                var uri = obj2.baseUrl + "UnitWiseMarketRate_Save";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -371,7 +369,7 @@ namespace PotatoNotificationApp2.Models.Services
                 BaseServices obj = new BaseServices();
 
                 HttpClient client = new HttpClient();
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllMarkets"));
+                string result = await client.GetStringAsync(obj.baseUrl + "GetAllMarkets");
                 return JsonConvert.DeserializeObject<List<Market>>(result);
             }
             catch (Exception ex)
@@ -407,7 +405,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(obj);
-                var uri = obj2.baseUrl + string.Format("NewPotatoMarketRate_Save");
+                var uri = obj2.baseUrl + "NewPotatoMarketRate_Save";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -440,7 +438,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 // Sends BlockWithStateId=0 to the same endpoint that
                 // BlockMasterMarketRate_Get_ByBlockId calls with a real id.
-                string result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllBlocks?BlockWithStateId=0"));
+                string result = await client.GetStringAsync(obj.baseUrl + "GetAllBlocks?BlockWithStateId=0");
                 return JsonConvert.DeserializeObject<List<BlockMaster>>(result);
             }
             catch (Exception ex)
@@ -479,7 +477,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 var jsonString = JsonConvert.SerializeObject(obj);
                 // Posts to AllIndiaMarketRateSave, not to an endpoint named after this method.
-                var uri = obj2.baseUrl + string.Format("AllIndiaMarketRateSave");
+                var uri = obj2.baseUrl + "AllIndiaMarketRateSave";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -546,7 +544,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(obj);
-                var uri = obj2.baseUrl + string.Format("PotatoRateSave");
+                var uri = obj2.baseUrl + "PotatoRateSave";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -572,7 +570,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(obj);
-                var uri = obj2.baseUrl + string.Format("UPPotatoRateSave");
+                var uri = obj2.baseUrl + "UPPotatoRateSave";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -605,7 +603,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(usrobj);
-                var uri = obj.baseUrl + string.Format("UserPhoneNumberRegistration");
+                var uri = obj.baseUrl + "UserPhoneNumberRegistration";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -631,7 +629,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(usrobj);
-                var uri = obj.baseUrl + string.Format("UserAddressRegistration");
+                var uri = obj.baseUrl + "UserAddressRegistration";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -657,7 +655,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(usrobj);
-                var uri = obj.baseUrl + string.Format("UserDetailsRegistration");
+                var uri = obj.baseUrl + "UserDetailsRegistration";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -684,7 +682,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 HttpClient client = new HttpClient();
                 
-                var result = await client.GetStringAsync(obj.baseUrl + string.Format("GetAllDateRangeType"));
+                var result = await client.GetStringAsync(obj.baseUrl + "GetAllDateRangeType");
 
                 if (result != null)
                     return JsonConvert.DeserializeObject<List<DateRangeTypeModel>>(result);
@@ -728,7 +726,7 @@ namespace PotatoNotificationApp2.Models.Services
                 HttpClient client = new HttpClient();
 
                 var jsonString = JsonConvert.SerializeObject(vm);
-                var uri = obj.baseUrl + string.Format("UpdateUserProfile");
+                var uri = obj.baseUrl + "UpdateUserProfile";
 
                 HttpContent content = new StringContent(jsonString);
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
@@ -778,7 +776,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 HttpClient client = new HttpClient();
 
-                var result = await client.GetStringAsync(obj.baseUrl + string.Format("NotificationHistoryGetAll"));
+                var result = await client.GetStringAsync(obj.baseUrl + "NotificationHistoryGetAll");
                 if (result != null)
                     return JsonConvert.DeserializeObject<List<NotificationHistory>>(result);
                 return null;
@@ -864,7 +862,7 @@ namespace PotatoNotificationApp2.Models.Services
 
                 HttpClient client = new HttpClient();
 
-                var result = await client.GetStringAsync(obj.baseUrl + string.Format("BannerImageGetAll"));
+                var result = await client.GetStringAsync(obj.baseUrl + "BannerImageGetAll");
                 return JsonConvert.DeserializeObject<List<BannerImages>>(result);
             }
             catch (Exception ex)
