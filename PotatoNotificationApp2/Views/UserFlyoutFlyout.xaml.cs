@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace PotatoNotificationApp2.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\UserFlyoutFlyout.xaml")]
     public partial class UserFlyoutFlyout : ContentPage
     {
         public ListView ListView;
