@@ -14,10 +14,10 @@ namespace PotatoNotificationApp2.Views
         public string fromdate;
         string Language;
         /// <summary>
-        /// val records which screen state the back button returns from: 0 after a date search or
-        /// today's load, 2 after a notification load, 1 when the date picker is showing.
+        /// backState records which screen state the back button returns from: 0 after a date search
+        /// or today's load, 2 after a notification load, 1 when the date picker is showing.
         /// </summary>
-        int val = 1; 
+        int backState = 1; 
 
         // CACHE
         private const string CacheFileName = "banner_images_cache.json";
@@ -53,7 +53,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
 
             if (Language == "bng")
@@ -102,7 +102,7 @@ namespace PotatoNotificationApp2.Views
         {
 
             // 0 makes the back button return to the date picker.
-            val = 0;
+            backState = 0;
 
             webView1.Source = new UrlWebViewSource { Url = "http://api.ratesportal.example/Home/"+ "GetAIndiaMarketRate?Date=" + dt + "&selectlanguage=" + Language };
         }
@@ -110,7 +110,7 @@ namespace PotatoNotificationApp2.Views
         {
 
             // 2 makes the back button leave for the main menu.
-            val = 2;
+            backState = 2;
 
             webView1.Source = new UrlWebViewSource { Url = "http://api.ratesportal.example/Home/"+ "GetAIndiaMarketRate?Date=" + dt + "&selectlanguage=" + Language };
         }
@@ -126,7 +126,7 @@ namespace PotatoNotificationApp2.Views
             stcklayout.IsVisible = false;
             webView1.IsVisible = true;
             var dt = datePicker.Date.ToString("yyyy-MM-dd");
-            val = 0;
+            backState = 0;
             webView1.Source = new UrlWebViewSource { Url = "http://api.ratesportal.example/Home/"+ "GetAIndiaMarketRate?Date=" + dt + "&selectlanguage=" + Language };
         }
 
@@ -134,15 +134,15 @@ namespace PotatoNotificationApp2.Views
         {
             // Returning false lets the platform handle back as well, while a fresh picker page is
             // pushed.
-            if (val == 0)
+            if (backState == 0)
             {
-                val = 1;
+                backState = 1;
                 Navigation.PushAsync(new AllIndiaMarketRate(0));
                 stcklayout.IsVisible = true;
                 webView1.IsVisible = false;
                 return false;
             }
-            else if (val == 1 || val == 2)
+            else if (backState == 1 || backState == 2)
             {
                 // Replacing MainPage drops this page's navigation stack instead of popping it.
                 Application.Current.MainPage = new MainMenu.MenuMasterPage();

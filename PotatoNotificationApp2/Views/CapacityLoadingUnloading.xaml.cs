@@ -12,7 +12,7 @@ namespace PotatoNotificationApp2.Views
     public partial class CapacityLoadingUnloading : ContentPage
     {
         string Language;
-        int val = 1, monthid;
+        int backState = 1, monthid;
         int preMonth;
         string currentMonth, currentYear, yearid;
         /// <summary>
@@ -50,7 +50,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
              {
-                val = 1;
+                backState = 1;
             }
 
             if (Language == "bng")
@@ -100,9 +100,9 @@ namespace PotatoNotificationApp2.Views
                 {
                     webView1.IsVisible = true;
                     framebox.IsVisible = false;
-                    // Setting val to 0 before loading makes the next Back press return to the year
-                    // picker instead of the menu.
-                    val = 0;
+                    // Setting backState to 0 before loading makes the next Back press return to the
+                    // year picker instead of the menu.
+                    backState = 0;
                     webView1.Source = "http://api.cropportal.example/Home/GetUnitCapacityLoadingByYear?Year=" + yearid;
                     processbar.IsRunning = false;
                     processbar.IsVisible = false;
@@ -125,7 +125,7 @@ namespace PotatoNotificationApp2.Views
 
             if (CrossConnectivity.Current.IsConnected == true)
             {
-                val = 0;
+                backState = 0;
                 webView1.Source = "http://api.cropportal.example/Home/GetUnitCapacityLoadingByYear?Year=" + getYear;
                 // The spinner is hidden as soon as the URL is assigned, not when the page finishes
                 // loading; with no connection it keeps running.
@@ -141,18 +141,18 @@ namespace PotatoNotificationApp2.Views
         }
         protected override bool OnBackButtonPressed()
         {
-            // val is 0 while a report is showing and 1 while the picker is showing. From a report,
-            // Back pushes a fresh picker page and returns false so the platform still handles the
-            // press; from the picker, it swaps the whole app to the main menu.
-            if (val == 0)
+            // backState is 0 while a report is showing and 1 while the picker is showing. From a
+            // report, Back pushes a fresh picker page and returns false so the platform still
+            // handles the press; from the picker, it swaps the whole app to the main menu.
+            if (backState == 0)
             {
                 Navigation.PushAsync(new CapacityLoadingUnloading(0));
                 framebox.IsVisible = true;
                 webView1.IsVisible = false;
-                val = 1;
+                backState = 1;
                 return false;
             }
-            else if (val == 1)
+            else if (backState == 1)
             {
                 App.Current.MainPage = new MenuMasterPage();
                 return true;

@@ -34,13 +34,13 @@ namespace PotatoNotificationApp2.Views
                 preMonth = Convert.ToInt32(currentMonth) - 1;
             }
             // getrate 1 hides the search form and loads last month's report directly. Any other
-            // value leaves the form showing with val 1.
+            // value leaves the form showing with backState 1.
             if (getrate == 1)
             {
                 framebox.IsVisible = false;
                 ConnectApi(Convert.ToString(preMonth),currentYear);
             }
-            else { val = 1; }
+            else { backState = 1; }
             //Title
             if (Language == "bng")
             {
@@ -86,7 +86,7 @@ namespace PotatoNotificationApp2.Views
                 {
                     framebox.IsVisible = false;
                     webView1.IsVisible = true;
-                    val = 0;
+                    backState = 0;
                     webView1.Source = "http://api.market-rates.example/Home/GetGujratLoadingUnloadingByMonth?Month="+ monthid +"&Year="+ yearid+"&selectlanguage="+Language;
                 }
             }
@@ -113,7 +113,7 @@ namespace PotatoNotificationApp2.Views
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
-                val = 0;
+                backState = 0;
                 webView1.Source = "http://api.market-rates.example/Home/GetGujratLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
             }
             else
@@ -123,24 +123,24 @@ namespace PotatoNotificationApp2.Views
         }
 
        /// <summary>
-       /// val 0 means a report is showing and val 1 means the search form is showing.
+       /// backState 0 means a report is showing and backState 1 means the search form is showing.
        /// OnBackButtonPressed depends on this.
        /// </summary>
-       int val = 1;
+       int backState = 1;
         protected override bool OnBackButtonPressed()
         {
             
             // While a report is showing, back pushes a fresh form page and returns false, so the
             // platform's default back handling still runs.
-            if (val == 0)
+            if (backState == 0)
             {
                 Navigation.PushAsync(new GujratLoading(0));
                 framebox.IsVisible = true;
                 webView1.IsVisible = false;
-                val=1;
+                backState=1;
                 return false;
             }
-            else if (val==1)
+            else if (backState==1)
             {
                 // On the form, back swaps the whole main page for the menu and returns true, so
                 // the press is consumed.

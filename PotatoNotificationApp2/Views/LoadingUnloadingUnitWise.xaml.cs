@@ -13,7 +13,7 @@ namespace PotatoNotificationApp2.Views
         int monthid, preMonth;
         string currentMonth, currentYear;
         string yearid;
-        int val = 1;
+        int backState = 1;
         /// <summary>
         /// getrate 1 opens straight on last month's report with the search frame hidden; any other
         /// value shows the month/year search frame and waits for Search.
@@ -43,7 +43,7 @@ namespace PotatoNotificationApp2.Views
                 ConnectApi(Convert.ToString(preMonth), currentYear);
             }else
             {
-                val = 1;
+                backState = 1;
             }
             if (Language == "bng")
             {
@@ -70,7 +70,7 @@ namespace PotatoNotificationApp2.Views
         {
             webView1.IsVisible = true;  
             framebox.IsVisible = false;
-            val = 0;
+            backState = 0;
             // monthid is the picker's SelectedIndex, and index 0 is the "select" entry, so Jan
             // maps to 1 and Dec to 12. If no year was picked, yearid is still null and the Year
             // parameter goes out empty.
@@ -90,9 +90,9 @@ namespace PotatoNotificationApp2.Views
         }
         void ConnectApi(string getMonth, string getYear)
         {
-            // val 0 marks that a report is on screen, so Back returns to the search form instead
-            // of leaving to the main menu.
-            val = 0;
+            // backState 0 marks that a report is on screen, so Back returns to the search form
+            // instead of leaving to the main menu.
+            backState = 0;
             webView1.IsVisible = true;
             webView1.Source = "http://api.agriportal.example/Home/GetUnitLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear +"&selectlanguage="+ Language;
             processbar.IsRunning = false;
@@ -101,19 +101,19 @@ namespace PotatoNotificationApp2.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // val 0: a report is showing, so Back pushes a fresh search page and returns false to
-            // let the default back handling run. val 1: the search form is showing, so Back
-            // replaces the main page with the menu.
-            if (val == 0)
+            // backState 0: a report is showing, so Back pushes a fresh search page and returns
+            // false to let the default back handling run. backState 1: the search form is showing,
+            // so Back replaces the main page with the menu.
+            if (backState == 0)
             {
                 
                 Navigation.PushAsync(new LoadingUnloadingUnitWise(0));
                 framebox.IsVisible = true;
                 webView1.IsVisible = false;
-                val = 1;
+                backState = 1;
                 return false;
             }
-            else if (val == 1)
+            else if (backState == 1)
             {
                 Application.Current.MainPage = new MenuMasterPage();
                 return true;

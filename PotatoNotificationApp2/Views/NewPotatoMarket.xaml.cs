@@ -17,7 +17,7 @@ namespace PotatoNotificationApp2.Views
     public partial class NewPotatoMarket : ContentPage
     {
         string Language;
-        int val = 1;
+        int backState = 1;
         public NewPotatoMarket(int getrate)
         {
             InitializeComponent();
@@ -43,7 +43,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
             // Any language other than "bng" keeps the XAML title "New Potato Rate".
             if (Language == "bng")
@@ -88,14 +88,14 @@ namespace PotatoNotificationApp2.Views
         }
         private void ConnectApi(string dt)
         {
-            val = 0;
+            backState = 0;
             webView1.Source = "http://api.portal.example/Home/BindNewPotatoMarketRate?Date=" + dt + "&selectlanguage=" + Language;
 
             UserDialogs.Instance.HideLoading();
         }
         private void ConnectApiFromNoti(string dt)
         {
-            val = 2;
+            backState = 2;
             webView1.Source = "http://api.portal.example/Home/BindNewPotatoMarketRate?Date=" + dt + "&selectlanguage=" + Language;
             UserDialogs.Instance.HideLoading();
         }
@@ -106,19 +106,20 @@ namespace PotatoNotificationApp2.Views
             // The query always uses the fixed yyyy-MM-dd form, whatever the picker's dd/MM/yyyy
             // display format.
             var dt = datePicker.Date.ToString("yyyy-MM-dd");
-            val = 0;
+            backState = 0;
             webView1.Source = "http://api.portal.example/Home/BindNewPotatoMarketRate?Date=" + dt + "&selectlanguage=" + Language;
            
         }
         protected override bool OnBackButtonPressed()
         {
-            // val records how the page was opened and picks the back action. 0 means rates are
-            // shown for a searched or current date, 1 means the date picker page, and 2 means it
-            // was opened from a notification. Cases 1 and 2 replace the whole root with the menu.
-            switch (val)
+            // backState records how the page was opened and picks the back action. 0 means rates
+            // are shown for a searched or current date, 1 means the date picker page, and 2 means
+            // it was opened from a notification. Cases 1 and 2 replace the whole root with the
+            // menu.
+            switch (backState)
             {
                 case 0:
-                    val = 1;
+                    backState = 1;
                     Navigation.PushAsync(new NewPotatoMarket(0));
                     stcklayout.IsVisible = true;
                     webView1.IsVisible = false;

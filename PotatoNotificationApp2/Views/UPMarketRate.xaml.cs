@@ -15,7 +15,7 @@ namespace PotatoNotificationApp2.Views
         /// Back-button state: 0 means rates are showing, 1 means the date picker page, 2 means
         /// rates opened from a notification.
         /// </summary>
-        int val = 1;
+        int backState = 1;
         public string fromdate;
         public UPMarketRate(int getrate)
         {
@@ -41,7 +41,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
             if (Language == "bng")
             {
@@ -63,7 +63,7 @@ namespace PotatoNotificationApp2.Views
             stcklayout.IsVisible = false;
             string currentdate = datePicker.Date.ToString("yyyy-MM-dd");
             // Marks rates as showing, so the next back press returns to a fresh date picker page.
-            val = 0;
+            backState = 0;
             webView1.Source = "http://api.croprates.example/Home/GetUpPotatoRate?date=" + currentdate + "&PotatoTypeId=0&selectlanguage=" + Language;
         }
         private async void bannerImage_Navigated(object sender, WebNavigatedEventArgs e)
@@ -87,28 +87,28 @@ namespace PotatoNotificationApp2.Views
         }
         private void ConnectApi(string dt)
         {
-            val = 0;
+            backState = 0;
             webView1.Source = "http://api.croprates.example/Home/GetUpPotatoRate?date=" + dt + "&PotatoTypeId=0&selectlanguage=" + Language;
         }
         private void ConnectApiForNoti(string dt)
         {
             // Notification mode sends back straight to the main menu, not to the date picker.
-            val = 2;
+            backState = 2;
             webView1.Source = "http://api.croprates.example/Home/GetUpPotatoRate?date=" + dt + "&PotatoTypeId=0&selectlanguage=" + Language;
         }
         protected override bool OnBackButtonPressed()
         {
             // A value of 0 opens a new picker page and returns false, which leaves the platform's
             // default back handling in place.
-            if (val == 0)
+            if (backState == 0)
             {
-                val = 1;
+                backState = 1;
                 Navigation.PushAsync(new UPMarketRate(0));
                 stcklayout.IsVisible = true;
                 webView1.IsVisible = false;
                 return false;
             }
-            else if (val == 1 || val == 2)
+            else if (backState == 1 || backState == 2)
             {
                 // Replacing MainPage drops the whole navigation stack, and returning true stops
                 // the default back action.

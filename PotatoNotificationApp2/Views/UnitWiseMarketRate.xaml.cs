@@ -15,7 +15,7 @@ namespace PotatoNotificationApp2.Views
     {
         public string fromdate;
         string Language;
-        int val = 1;
+        int backState = 1;
         /// <summary>
         /// getrate selects the entry mode: 1 loads today's rates, 2 loads today's rates opened from
         /// a notification, any other value shows the date picker with the report hidden.
@@ -40,7 +40,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
             if (Language == "bng")
             {
@@ -64,14 +64,14 @@ namespace PotatoNotificationApp2.Views
                 // The query date is always sent as yyyy-MM-dd, whatever Format the picker displays
                 // (dd/MM/yyyy).
                 var dt = datePicker.Date.ToString("yyyy-MM-dd");
-                val = 0;
+                backState = 0;
                 webView1.Source = "http://api.portal.example/Home/GetUnitWiseMarketRate?Date=" + dt + "&selectlanguage=" + Language;
             }
         }
         private void ConnectApi(string dt)
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            val = 0;
+            backState = 0;
             webView1.IsVisible = true;
             webView1.Source = "http://api.portal.example/Home/GetUnitWiseMarketRate?Date=" + dt + "&selectlanguage=" + Language;
             UserDialogs.Instance.HideLoading();
@@ -79,9 +79,9 @@ namespace PotatoNotificationApp2.Views
         private void ConnectApiFromNoti(string dt)
         {
             UserDialogs.Instance.ShowLoading("Loading Please Wait");
-            // Unlike ConnectApi, this sets val to 2, so back goes to the main menu, and it leaves
-            // webView1 visibility as declared.
-            val = 2;
+            // Unlike ConnectApi, this sets backState to 2, so back goes to the main menu, and it
+            // leaves webView1 visibility as declared.
+            backState = 2;
             webView1.Source = "http://api.portal.example/Home/GetUnitWiseMarketRate?Date=" + dt + "&selectlanguage=" + Language;
             UserDialogs.Instance.HideLoading();
         }
@@ -126,23 +126,23 @@ namespace PotatoNotificationApp2.Views
         const double RefreshIntervalDays = 1;
         Dictionary<string, ImageSource> imageCache = new Dictionary<string, ImageSource>();
         /// <summary>
-        /// val tracks which screen is showing: 0 means a report was opened from this page, 1 means
-        /// the date picker is shown, 2 means the report was opened from a notification. 1 and 2
-        /// both return to the main menu.
+        /// backState tracks which screen is showing: 0 means a report was opened from this page, 1
+        /// means the date picker is shown, 2 means the report was opened from a notification. 1 and
+        /// 2 both return to the main menu.
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
             // Returning false lets the platform also handle the back press, while a fresh picker
             // page is pushed with getrate 0.
-            if (val == 0)
+            if (backState == 0)
             {
-                val = 1;
+                backState = 1;
                 this.Navigation.PushAsync(new UnitWiseMarketRate(0));
                 stcklayout.IsVisible = true;
                 webView1.IsVisible =false;
                 return false;
             }
-            else if (val == 1 || val == 2)
+            else if (backState == 1 || backState == 2)
             {
                 // Replacing MainPage resets the navigation stack to the menu, and returning true
                 // stops the platform from also handling the press.

@@ -24,7 +24,7 @@ namespace PotatoNotificationApp2.Views
         /// search form is shown, 2 means a report opened from a notification. Any other value makes
         /// back do nothing.
         /// </summary>
-        int val = 1;
+        int backState = 1;
 
 
 
@@ -67,7 +67,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
 
 
@@ -101,7 +101,7 @@ namespace PotatoNotificationApp2.Views
                     webView1.IsVisible = true;
                     // Marks a searched report, so back returns to the search form instead of the
                     // main menu.
-                    val = 0;
+                    backState = 0;
                     webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + monthid + "&Year=" + yearid + "&selectlanguage=" + Language;
                     processbar.IsRunning = false;
                     processbar.IsVisible = false;
@@ -168,7 +168,7 @@ namespace PotatoNotificationApp2.Views
 
 
                 // A previous-month report counts as a search, so back returns to the form.
-                val = 0;
+                backState = 0;
                 webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
 
                 processbar.IsRunning = false;
@@ -190,7 +190,7 @@ namespace PotatoNotificationApp2.Views
 
 
                 // Marks a report opened from a notification, so back leaves for the main menu.
-                val = 2;
+                backState = 2;
                 webView1.Source = "http://api.cropstats.example/Home/GetTestLoadingUnloadingByMonth?Month=" + getMonth + "&Year=" + getYear + "&selectlanguage=" + Language;
 
                 processbar.IsRunning = false;
@@ -213,16 +213,16 @@ namespace PotatoNotificationApp2.Views
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            if (val == 0)
+            if (backState == 0)
             {
                 Navigation.PushAsync(new WBLoadUnload(0));
                 framebox.IsVisible = true;
                 webView1.IsVisible = false;
-                val = 1;
+                backState = 1;
                 // Returning false lets the default back handling run after the new page is pushed.
                 return false;
             }
-            else if (val == 1 || val == 2)
+            else if (backState == 1 || backState == 2)
             {
                 // Replaces the whole navigation stack with the menu instead of popping this page.
                 Application.Current.MainPage = new PotatoNotificationApp2.Views.MainMenu.MenuMasterPage();

@@ -22,7 +22,7 @@ namespace PotatoNotificationApp2.Views
         /// Drives the back button: 0 after ConnectApi loads today's prices, 1 on the picker or
         /// after a search.
         /// </summary>
-        int val = 1;
+        int backState = 1;
         public string fromdate;
         /// <summary>
         /// A getrate of 1 hides the date picker and loads today's prices at once; any other value
@@ -42,7 +42,7 @@ namespace PotatoNotificationApp2.Views
             }
             else
             {
-                val = 1;
+                backState = 1;
             }
 
             if (Language == "bng")
@@ -56,7 +56,7 @@ namespace PotatoNotificationApp2.Views
         {
             // Set to 0 so the back button reopens this page in picker mode instead of leaving for
             // the main menu.
-            val = 0;
+            backState = 0;
             webView1.Source = "http://api.marketrates.example/Home/bondprice?Date=" + dt + "&selectlanguage=" + Language;
         }
 
@@ -76,7 +76,7 @@ namespace PotatoNotificationApp2.Views
 
                 string date = datePicker.Date.ToString("yyyy-MM-dd");
                 // Set to 1 so back from search results goes to the main menu.
-                val = 1;
+                backState = 1;
                 webView1.Source = "http://api.marketrates.example/Home/bondprice?Date=" + date + "&selectlanguage=" + Language;
             }
         }
@@ -103,18 +103,18 @@ namespace PotatoNotificationApp2.Views
 
         protected override bool OnBackButtonPressed()
         {
-            // Returning false for val 0 lets the default back handling run after the new picker
-            // page is pushed; returning true for val 1 suppresses it once the main page has been
-            // replaced.
-            if (val == 0)
+            // Returning false for backState 0 lets the default back handling run after the new
+            // picker page is pushed; returning true for backState 1 suppresses it once the main
+            // page has been replaced.
+            if (backState == 0)
             {
-                val = 1;
+                backState = 1;
                 this.Navigation.PushAsync(new WbBondPrice(0));
                 stcklayout.IsVisible = true;
                 webView1.IsVisible = false;
                 return false;
             }
-            else if (val == 1)
+            else if (backState == 1)
             {
                 Application.Current.MainPage = new Views.MainMenu.MenuMasterPage();
                 return true;
