@@ -73,7 +73,7 @@ namespace PotatoNotificationApp2.Views
         {
             try
             {
-                string DeviceName = CrossDeviceInfo.Current.Id;
+                string DeviceId = CrossDeviceInfo.Current.Id;
                 var Number = Preferences.Get("MobileNo", "");
                 // Falls back to the "Password" preference when "MobileNo" is empty.
                 // IsAdminChecking reads the same "Password" key as the mobile number.
@@ -81,7 +81,7 @@ namespace PotatoNotificationApp2.Views
                 {
                     Number = Preferences.Get("Password", "");
                 }
-                var Response = await User.DeviceCheckingForApp(DeviceName, Number);
+                var Response = await User.DeviceCheckingForApp(DeviceId, Number);
                 if (Response == 0)
                 {
                     await DisplayAlert("Alert", "Another Device has been logged in . Please log out from that device or Login With OTP for getting access of your account.", "Ok");
